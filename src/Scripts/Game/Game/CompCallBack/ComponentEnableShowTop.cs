@@ -1,0 +1,16 @@
+using UnityEngine;
+
+namespace BRAVOLIO
+{
+    public class ComponentEnableShowTop : MonoBehaviour
+    {
+        public string m_TextID;
+
+        void OnEnable()
+        {
+            UIRoot.Instance.ShowTop(m_TextID);
+        }
+
+    }
+
+}

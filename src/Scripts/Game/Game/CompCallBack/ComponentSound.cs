@@ -1,0 +1,15 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+namespace  BRAVOLIO
+{
+    public class ComponentSound : MonoBehaviour ,IPointerClickHandler
+    {
+        public string m_SoundName;
+
+        public void OnPointerClick(PointerEventData eventData)
+        {
+            SoundManager.Instance.PlayEffect(m_SoundName);
+        }
+    }
+}
