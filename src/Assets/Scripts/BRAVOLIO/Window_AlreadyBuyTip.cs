@@ -583,7 +583,7 @@ namespace BRAVOLIO
                 }
                 else
                 {
-                    WindowManager.Instance.OpenWindow<BELROREN.Window_CW>(WindowName.Window_CW).ShowAdNotReady();
+                    WindowManager.Instance.OpenWindow<Window_CW>(WindowName.Window_CW).ShowAdNotReady();
                 }
             }
         }
@@ -608,12 +608,12 @@ namespace BRAVOLIO
         {
             if (!GameDataManager.GetSetttingData("BuyAllTips", false))
             {
-                WindowManager.Instance.OpenWindow<BELROREN.Window_CW>(WindowName.Window_CW).ShowBuyAllTips();
+                WindowManager.Instance.OpenWindow<Window_CW>(WindowName.Window_CW).ShowBuyAllTips();
 
             }
             else
             {
-                WindowManager.Instance.OpenWindow<BELROREN.Window_CW>(WindowName.Window_CW).ShowBuyAllTipsSucc();
+                WindowManager.Instance.OpenWindow<Window_CW>(WindowName.Window_CW).ShowBuyAllTipsSucc();
             }
         }
 
@@ -647,7 +647,7 @@ namespace BRAVOLIO
                 }
                 else
                 {
-                    WindowManager.Instance.OpenWindow<BELROREN.Window_CW>(WindowName.Window_CW).ShowAdNotReady();
+                    WindowManager.Instance.OpenWindow<Window_CW>(WindowName.Window_CW).ShowAdNotReady();
                 }
             }
         }
@@ -690,7 +690,7 @@ namespace BRAVOLIO
         public void Btn_PleaseLook()
         {
             SoundManager.Instance.PlayEffect(SoundName.common_button);
-            WindowManager.Instance.OpenWindow<BELROREN.Window_CW>(WindowName.Window_CW).PleaseLookTip();
+            WindowManager.Instance.OpenWindow<Window_CW>(WindowName.Window_CW).PleaseLookTip();
 
         }
     }

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using System;
 using UnityEngine.UI;
-using UnityEngine.Advertisements;
 using DG.Tweening;
 
 namespace BRAVOLIO
@@ -12,30 +11,39 @@ namespace BRAVOLIO
     /// </summary>
     public enum MissionName
     {
-        主页,
         Mission1,
         Mission2,
         Mission3,
         Mission4,
-        Mission5,
         Mission6,
         Mission7,
+        Mission11,
         Mission8,
         Mission9,
         Mission10,
-        Mission11,
-        Mission12,
-        Mission13,
+        Mission5,
         Mission14,
-        Mission15,
+        Mission19,
+        Mission24,
+        Mission29,
         Mission16,
         Mission17,
         Mission18,
-        Mission19,
-        Mission20,
+        Mission12,
+        Mission13,
+        Mission30,
+        Mission28,
+        Mission27,
         Mission21,
         Mission22,
-        Mission23
+        Mission23,
+        Mission25,
+        Mission26,
+        Mission20,
+        Mission15,
+        主页,
+        Gallery,
+        World
     }
     /// <summary>
     /// 任务基类

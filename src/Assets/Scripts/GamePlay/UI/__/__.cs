@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
-using DG.Tweening.Plugins;
-using DG.Tweening.Plugins.Options;
 
 namespace BRAVOLIO
 {
@@ -160,9 +158,9 @@ namespace BRAVOLIO
             /*初始化赋值所有收集种类信息*/
             for (int i = 0; i < m_Collect.Length; i++)
             {
-                if (GameDataManager.GetSetttingData<bool>("Collect" + i, false))
+                if (GameDataManager.GetSetttingData("Collect" + i, false))
                 {
-                    if (!GameDataManager.GetSetttingData<bool>("IsClickCollect"+i, false))
+                    if (!GameDataManager.GetSetttingData("IsClickCollect"+i, false))
                     {
                         m_CreateNew[i].Visiable();
                     }
@@ -194,7 +192,7 @@ namespace BRAVOLIO
             SoundManager.Instance.PlayEffect(SoundName.common_button);
             Btn_UnLockPopOpen();
             SwitchUnLockPop(index);
-            if (!GameDataManager.GetSetttingData<bool>("IsClickCollect" + index, false))
+            if (!GameDataManager.GetSetttingData("IsClickCollect" + index, false))
             {
                 GameDataManager.SaveSetting("IsClickCollect" + index, "1");
                 m_CreateNew[index].InVisiable();
@@ -300,7 +298,7 @@ namespace BRAVOLIO
             UnlockConditions.text = LanguageManager.Instance.GetText((200 + CollectIndex).ToString());
             WhichLook = CollectIndex;
 
-            if (GameDataManager.GetSetttingData<bool>("LookTipCollect" + CollectIndex, false))
+            if (GameDataManager.GetSetttingData("LookTipCollect" + CollectIndex, false))
             {
                 LockTipBtn.gameObject.SetActive(false);
                 CanUnLockText.gameObject.SetActive(true);
@@ -318,7 +316,7 @@ namespace BRAVOLIO
 
         public void LookTips()
         {
-            if (GameDataManager.GetSetttingData<bool>( "BuyAllTips", false))
+            if (GameDataManager.GetSetttingData( "BuyAllTips", false))
             {
                 LockTipBtn.gameObject.SetActive(false);
                 CanUnLockText.gameObject.SetActive(true);

@@ -1,0 +1,41 @@
+using System.Collections;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+namespace BRAVOLIO
+{
+    /// <summary>
+    /// 异步加载场景，完成后回调
+    /// </summary>
+    public class LoadLevelOperation : LoadOperationBase
+    {
+        private AsyncOperation m_Request;
+        private System.Action m_CallBack;
+        private bool m_IsDone;
+
+        public override bool IsDone
+        {
+            get { return m_IsDone; }
+        }
+
+        public LoadLevelOperation(string levelName, LoadSceneMode mode, System.Action callBack)
+        {
+            m_Request = SceneManager.LoadSceneAsync(levelName, mode);
+            m_CallBack = callBack;
+            CoroutineManager.Instance.StartCoroutine(Load());
+        }
+
+        IEnumerator Load()
+        {
+            while (!m_Request.isDone)
+            {
+                yield return null;
+            }
+            m_IsDone = true;
+            if (m_CallBack != null)
+            {
+                m_CallBack();
+            }
+        }
+    }
+}

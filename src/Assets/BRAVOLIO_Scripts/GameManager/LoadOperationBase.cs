@@ -1,0 +1,29 @@
+using System.Collections;
+
+namespace BRAVOLIO
+{
+    /// <summary>
+    /// 异步加载场景的操作，可在协程中yield等待完成
+    /// </summary>
+    public abstract class LoadOperationBase : IEnumerator
+    {
+        /// <summary>
+        /// 是否加载完成
+        /// </summary>
+        public abstract bool IsDone { get; }
+
+        public object Current
+        {
+            get { return null; }
+        }
+
+        public bool MoveNext()
+        {
+            return !IsDone;
+        }
+
+        public void Reset()
+        {
+        }
+    }
+}

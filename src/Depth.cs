@@ -1,0 +1,9 @@
+namespace BRAVOLIO
+{
+    /// <summary>
+    /// 窗口层级
+    /// </summary>
+    public enum Depth
+    {
+    }
+}

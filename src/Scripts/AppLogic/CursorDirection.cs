@@ -1,0 +1,13 @@
+namespace BRAVOLIO
+{
+    /// <summary>
+    /// 指引光标的移动方向
+    /// </summary>
+    public enum CursorDirection
+    {
+        Down,
+        Up,
+        Left,
+        Right
+    }
+}
