@@ -22,6 +22,7 @@ namespace UnityEngine
         /// <summary>Counts the fresh starts, so that the service stand-ins start afresh too.</summary>
         internal static int s_Generation;
         private static readonly List<Action> s_NextFrame = new List<Action>();
+        private static Dictionary<string, Type> s_Classes;
         private static readonly Dictionary<(Type, string, int), MethodInfo> s_Methods = new Dictionary<(Type, string, int), MethodInfo>();
 
         /// <summary>Runs one frame of the given length (seconds); the keys are down during this frame.</summary>
@@ -290,13 +291,18 @@ namespace UnityEngine
         /// <summary>A prefab placeholder: an asset object of that name carrying the game's MonoBehaviour of that name, if any.</summary>
         internal static GameObject NewPrefab(string name)
         {
+            if (s_Classes == null)
+            {
+                s_Classes = AppDomain.CurrentDomain.GetAssemblies()
+                    .Where(a => a != typeof(Engine).Assembly)
+                    .SelectMany(a => { try { return a.GetTypes(); } catch (ReflectionTypeLoadException e) { return e.Types.Where(t => t != null); } })
+                    .Where(t => typeof(MonoBehaviour).IsAssignableFrom(t) && !t.IsAbstract)
+                    .GroupBy(t => t.Name).ToDictionary(g => g.Key, g => g.First());
+            }
             GameObject go = new GameObject(name, true);
             go.m_IsBlank = true;
-            Type type = AppDomain.CurrentDomain.GetAssemblies()
-                .Where(a => a != typeof(Engine).Assembly)
-                .SelectMany(a => { try { return a.GetTypes(); } catch (ReflectionTypeLoadException e) { return e.Types.Where(t => t != null); } })
-                .FirstOrDefault(t => t.Name == name && typeof(MonoBehaviour).IsAssignableFrom(t) && !t.IsAbstract);
-            if (type != null) go.AddComponent(type);
+            Type type;
+            if (s_Classes.TryGetValue(name, out type)) go.AddComponent(type);
             return go;
         }
 
