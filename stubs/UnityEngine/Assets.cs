@@ -36,9 +36,23 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         internal bool m_Done;
+        private Action<AsyncOperation> m_Completed;
 
         public bool isDone { get { return m_Done; } }
         public float progress { get { return m_Done ? 1 : 0; } }
+
+        /// <summary>Raised when the operation is done, whatever became of the objects; a late handler is called at once.</summary>
+        public event Action<AsyncOperation> completed
+        {
+            add { if (m_Done) value(this); else m_Completed += value; }
+            remove { m_Completed -= value; }
+        }
+
+        internal void Complete()
+        {
+            m_Done = true;
+            if (m_Completed != null) m_Completed(this);
+        }
     }
 
     public class AssetBundleCreateRequest : AsyncOperation
@@ -78,7 +92,7 @@ namespace UnityEngine
         public static AssetBundleCreateRequest LoadFromFileAsync(string path)
         {
             AssetBundleCreateRequest request = new AssetBundleCreateRequest { m_Bundle = LoadFromFile(path) };
-            Engine.NextFrame(() => request.m_Done = true);
+            Engine.NextFrame(request.Complete);
             return request;
         }
 
@@ -115,7 +129,7 @@ namespace UnityEngine
         public AssetBundleRequest LoadAssetAsync<T>(string name) where T : Object
         {
             AssetBundleRequest request = new AssetBundleRequest { m_Asset = LoadAsset<T>(name) };
-            Engine.NextFrame(() => request.m_Done = true);
+            Engine.NextFrame(request.Complete);
             return request;
         }
     }
@@ -176,7 +190,7 @@ namespace UnityEngine.SceneManagement
             Engine.NextFrame(() =>
             {
                 LoadScene(sceneName, mode);
-                operation.m_Done = true;
+                operation.Complete();
             });
             return operation;
         }

@@ -1,4 +1,3 @@
-using System.Collections;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -22,15 +21,14 @@ namespace BRAVOLIO
         {
             m_Request = SceneManager.LoadSceneAsync(levelName, mode);
             m_CallBack = callBack;
-            CoroutineManager.Instance.StartCoroutine(Load());
+            m_Request.completed += Loaded;
         }
 
-        IEnumerator Load()
+        /// <summary>
+        /// 场景加载完成（单场景加载会销毁挂着CoroutineManager的GameManager，故不用协程等待）
+        /// </summary>
+        private void Loaded(AsyncOperation request)
         {
-            while (!m_Request.isDone)
-            {
-                yield return null;
-            }
             m_IsDone = true;
             if (m_CallBack != null)
             {
