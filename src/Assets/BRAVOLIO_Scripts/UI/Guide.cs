@@ -16,7 +16,7 @@ namespace BRAVOLIO
         private System.Action m_ClickCallBack;
 
         /// <summary>
-        /// 在position处开一个半径为radius的洞，delay秒后显示
+        /// 在position处开一个半径为radius的洞，delay秒后显示在最上层
         /// </summary>
         public void InitClick(Vector2 position, float radius, string guideId, System.Action clickCallBack, float delay, string tipText)
         {
@@ -26,7 +26,11 @@ namespace BRAVOLIO
             m_Hole.sizeDelta = new Vector2(radius * 2, radius * 2);
             m_TipText.text = tipText;
             m_Mask.raycastTarget = true;
-            CoroutineManager.Instance.DelayStart(delay, () => gameObject.SetActive(true));
+            CoroutineManager.Instance.DelayStart(delay, () =>
+            {
+                transform.SetAsLastSibling();
+                gameObject.SetActive(true);
+            });
         }
 
         /// <summary>

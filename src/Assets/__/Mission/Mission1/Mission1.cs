@@ -9,6 +9,11 @@ namespace BRAVOLIO
     public class Mission1 : MissionBase
     {
         public MissComplete MissComplete;
+
+        void Start()
+        {
+            Guide01();
+        }
         /// <summary>
         /// 引导步骤1
         /// </summary>
