@@ -419,7 +419,7 @@ namespace BRAVOLIO
 
         private void OpenBig(ItemInfo Info)
         {
-            m_CSIcon.sprite = Info.m_Sprite;
+            m_CSIcon.sprite = Info.m_BigSprite != null ? Info.m_BigSprite : Info.m_Sprite;
             m_CSIcon.enabled = m_CSBg.enabled = true;
         }
 
@@ -471,7 +471,7 @@ namespace BRAVOLIO
                 {
                     RemoveItem(m_SelectedItem);
                 }
-                if (CSInfo.m_Destroy2)
+                if (CSInfo.m_Destroy2 && m_ItemList.Contains(Item))
                 {
                     RemoveItem(Item);
                 }
