@@ -1,0 +1,374 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace BRAVOLIO.Tests
+{
+    /// <summary>
+    /// Levels 11 to 20 (Mission5, 14, 19, 24, 29, 16, 17, 18, 12, 13), each played from its level button to a win
+    /// and to one of its fail endings. Where the blank prefab lacks what the real one has (a pickup, a hidden
+    /// object, a short sprite list), the test does that part through the game's own calls.
+    /// </summary>
+    public class Levels11To20Tests : GameTest
+    {
+        public Levels11To20Tests()
+        {
+            // A fresh process starts with no operation flags; the dictionary is static, so earlier tests leave theirs.
+            GameDataManager.ClearOperation();
+        }
+
+        private static Window_Bag Bag { get { return Window<Window_Bag>(WindowName.Window_Bag); } }
+
+        /// <summary>Saves progress up to the level, reopens the start window and starts the level from its button.</summary>
+        private T Play<T>(int index) where T : MissionBase
+        {
+            GameDataManager.Mission = index;
+            Window<Window_Start>(WindowName.Window_Start).Open();
+            return Assert.IsType<T>(StartLevel(index));
+        }
+
+        /// <summary>Items a prefab pickup hands out.</summary>
+        private static void Give(params string[] items)
+        {
+            foreach (string item in items)
+            {
+                Bag.GetItem(item);
+            }
+        }
+
+        private void TapLevel(string method, object argument = null)
+        {
+            Tap(MissionManager.Instance.m_MissionNow.name, method, argument);
+        }
+
+        /// <summary>Taps the item in the bag once it has landed there.</summary>
+        private void Select(string item)
+        {
+            BagItem bagItem = Bag.m_VerticalTrans.Cast<Transform>().Select(t => t.GetComponent<BagItem>())
+                .First(b => b.m_Info != null && b.m_Info.m_ItemName == item);
+            StepUntil(() => bagItem.m_Trigger.enabled);
+            bagItem.Btn_ItemClick();
+        }
+
+        /// <summary>Taps the item in the bag, then the level's target.</summary>
+        private void Use(string item, string method, object argument = null)
+        {
+            Select(item);
+            TapLevel(method, argument);
+        }
+
+        /// <summary>Steps until the input blocker is lifted.</summary>
+        private void UntilFree()
+        {
+            StepUntil(() => !UIRoot.Instance.m_LoadingBg.raycastTarget);
+        }
+
+        private void AssertWon(int index)
+        {
+            StepUntil(() => IsOpen(WindowName.Window_Result));
+            Window_Result result = Window<Window_Result>(WindowName.Window_Result);
+            Assert.True(result.m_ResultGos[0].activeSelf && !result.m_ResultGos[1].activeSelf, "no success shown");
+            Assert.Equal(index + 1, GameDataManager.Mission);
+        }
+
+        private void AssertLost(int failIndex)
+        {
+            StepUntil(() => IsOpen(WindowName.Window_Result));
+            Window_Result result = Window<Window_Result>(WindowName.Window_Result);
+            Assert.True(result.m_ResultGos[1].activeSelf && !result.m_ResultGos[0].activeSelf, "no failure shown");
+            Assert.True(GameDataManager.GetSetttingData("Collect" + failIndex, false));
+        }
+
+        [Fact]
+        public void Level11PoleTearsTheAdThenRadioWins()
+        {
+            Play<Mission5>(10);
+            Give("M5Lyj");
+            Use("M5Lyj", "TearAd");
+            UntilFree();
+            TapLevel("Btn_Rideo");
+            AssertWon(10);
+        }
+
+        [Fact]
+        public void Level11RadioBeforeTheAdIsTornLoses()
+        {
+            Play<Mission5>(10);
+            TapLevel("Btn_Rideo");
+            AssertLost(21);
+        }
+
+        [Fact]
+        public void Level12FourArrowsThenCopyingTheBoysDanceWins()
+        {
+            Mission14 level = Play<Mission14>(11);
+            // The prefab hides the controller's arrows and gives each dance move two frames.
+            for (int i = 0; i < 4; i++)
+            {
+                level.m_Directions[i].gameObject.SetActive(false);
+            }
+            level.PersonUp = level.PersonUp.Take(2).ToArray();
+            level.PersonDown = level.PersonDown.Take(2).ToArray();
+            level.PersonLeft = level.PersonLeft.Take(2).ToArray();
+            level.PersonRight = level.PersonRight.Take(2).ToArray();
+            level.ControlUp = level.ControlUp.Take(2).ToArray();
+            level.ControlDown = level.ControlDown.Take(2).ToArray();
+            level.ControlLeft = level.ControlLeft.Take(2).ToArray();
+            level.ControlRight = level.ControlRight.Take(2).ToArray();
+            Sprite[][] moves = { level.PersonUp, level.PersonDown, level.PersonLeft, level.PersonRight };
+            string[] arrows = { "M14Shang", "M14Xia", "M14Zuo", "M14You" };
+            Give(arrows);
+            foreach (string arrow in arrows)
+            {
+                Use(arrow, "Btn_BigMom");
+            }
+            TapLevel("Btn_Rideo");
+            // Watch the boy dance: each move starts on its first frame.
+            List<int> seen = new List<int>();
+            Sprite last = null;
+            StepUntil(() =>
+            {
+                if (level.Person.sprite != last)
+                {
+                    last = level.Person.sprite;
+                    int move = Array.FindIndex(moves, m => m[0] == last);
+                    if (move >= 0) seen.Add(move);
+                }
+                return !UIRoot.Instance.m_LoadingBg.raycastTarget;
+            });
+            Assert.Equal(6, seen.Count);
+            foreach (int move in seen)
+            {
+                TapLevel("Btn_Direction", move);
+                Step(1);
+            }
+            AssertWon(11);
+        }
+
+        [Fact]
+        public void Level12RadioWithoutTheArrowsLoses()
+        {
+            Play<Mission14>(11);
+            TapLevel("Btn_Rideo");
+            AssertLost(25);
+        }
+
+        [Fact]
+        public void Level13NoParkingSignSendsTheCarAwayThenRadioWins()
+        {
+            Mission19 level = Play<Mission19>(12);
+            level.StopSign[0].gameObject.SetActive(false);
+            level.StopSign[1].gameObject.SetActive(false);
+            Give("M19PZiMu", "M19BuTiao");
+            Use("M19PZiMu", "Btn_StopSign");
+            Use("M19BuTiao", "Btn_StopSign");
+            Step();
+            UntilFree();
+            TapLevel("Btn_Rideo");
+            AssertWon(12);
+        }
+
+        [Fact]
+        public void Level13RadioWhileTheCarHonksLoses()
+        {
+            Play<Mission19>(12);
+            TapLevel("Btn_Rideo");
+            AssertLost(2);
+        }
+
+        [Fact]
+        public void Level14ValvesClosedAndBoyDousedThenRadioWins()
+        {
+            Mission24 level = Play<Mission24>(13);
+            // Two valve pictures, open and closed; valves 0, 2 and 4 start open.
+            level.m_GroundLampSprites = level.m_GroundLampSprites.Take(2).ToArray();
+            TapLevel("Btn_GroundLamp", 0);
+            TapLevel("Btn_GroundLamp", 2);
+            TapLevel("Btn_GroundLamp", 4);
+            Give("M10ShuiTong");
+            Use("M10ShuiTong", "Btn_Boy");
+            Step();
+            UntilFree();
+            TapLevel("Btn_Rideo");
+            AssertWon(13);
+        }
+
+        [Fact]
+        public void Level14RadioWhileTheFountainsRunLoses()
+        {
+            Play<Mission24>(13);
+            TapLevel("Btn_Rideo");
+            AssertLost(12);
+        }
+
+        [Fact]
+        public void Level15ConsoleBuiltFromFourPartsWins()
+        {
+            Mission29 level = Play<Mission29>(14);
+            for (int i = 1; i <= 4; i++)
+            {
+                level.Console[i].gameObject.SetActive(false);
+            }
+            Give("M27LuoSiDao", "M29LanSeGuangGaoPai", "M29LanSeChangTiao");
+            foreach (int part in new[] { 1, 2 })
+            {
+                Use("M27LuoSiDao", "Btn_RepairItem", part);
+                StepUntil(() => Bag.m_PropCloseMask.enabled);
+                Tap("Window_Bag", "ClosePropInfo");
+            }
+            Use("M29YiZi", "Btn_Console");
+            Use("M29LuDeng", "Btn_Console");
+            Use("M29LanSeGuangGaoPai", "Btn_Console");
+            Use("M29LanSeChangTiao", "Btn_Console");
+            AssertWon(14);
+        }
+
+        [Fact]
+        public void Level15TouchingTheLiveLampLoses()
+        {
+            Play<Mission29>(14);
+            TapLevel("Btn_Light");
+            AssertLost(26);
+        }
+
+        [Fact]
+        public void Level16BananaForTheMonkeyAndAGrassMatThenRadioWins()
+        {
+            Play<Mission16>(15);
+            Give("M13XiangJiao");
+            Use("M13XiangJiao", "Btn_Monkey", 1);
+            Step();
+            UntilFree();
+            // Two grass pickups, each wired to the level's GetItem.
+            Give("M16Cao");
+            TapLevel("GetItem");
+            Give("M16Cao");
+            TapLevel("GetItem");
+            StepUntil(() => Bag.m_PropCloseMask.enabled);
+            Tap("Window_Bag", "ClosePropInfo");
+            // The mat laid on the walkway: the prefab's operation takes the item and sets its flag.
+            Select("M16CaoDi");
+            Bag.UseItem();
+            GameDataManager.SetOperation("SetM16CaoDi");
+            TapLevel("Btn_Rideo");
+            AssertWon(15);
+        }
+
+        [Fact]
+        public void Level16StoneKickedTwiceBreaksTheGlassAndLoses()
+        {
+            Play<Mission16>(15);
+            TapLevel("Btn_Stone");
+            TapLevel("Btn_Stone");
+            AssertLost(28);
+        }
+
+        [Fact]
+        public void Level17CoinForSurfboardUncleFetchesRadioWins()
+        {
+            Play<Mission17>(16);
+            Give("M17YingBi");
+            Use("M17YingBi", "Btn_Man");
+            Tap("Window_Bag", "ClosePropInfo");
+            Use("M17ChongLangBan", "Btn_Uncle");
+            Step();
+            UntilFree();
+            Use("M17BoFangQi", "Btn_BigMom");
+            AssertWon(16);
+        }
+
+        [Fact]
+        public void Level17TouchingTheCrabLoses()
+        {
+            Play<Mission17>(16);
+            TapLevel("Btn_Crab");
+            AssertLost(30);
+        }
+
+        [Fact]
+        public void Level18DressedScarecrowScaresThePigeonsThenRadioWins()
+        {
+            Mission18 level = Play<Mission18>(17);
+            level.CrossItem[0].gameObject.SetActive(false);
+            level.CrossItem[1].gameObject.SetActive(false);
+            Give("M18ShiTou");
+            Use("M18ShiTou", "Btn_Dove", 0);
+            Step();
+            UntilFree();
+            Give("M18YuMao", "M18LuWei");
+            Use("M18YuMao", "Btn_Tony");
+            Step();
+            UntilFree();
+            Use("M18LuWei", "Btn_Tony");
+            Step();
+            UntilFree();
+            Use("M18YuMaoYiFu", "Btn_Cross");
+            Use("M18MaoZi", "Btn_Cross");
+            Step();
+            UntilFree();
+            TapLevel("Btn_Rideo");
+            AssertWon(17);
+        }
+
+        [Fact]
+        public void Level18RadioWithThePigeonsStillThereLoses()
+        {
+            Play<Mission18>(17);
+            TapLevel("Btn_Rideo");
+            AssertLost(57);
+        }
+
+        [Fact]
+        public void Level19BatSignalAndBasketballClearTheFansThenRadioWins()
+        {
+            Play<Mission12>(18);
+            Give("M12BianFu");
+            Use("M12BianFu", "Btn_Light");
+            Step();
+            StepUntil(() => !UIRoot.Instance.m_FloatingBg.raycastTarget);
+            Give("M12LanQiu");
+            Use("M12LanQiu", "Btn_Cxk");
+            Step();
+            StepUntil(() => !UIRoot.Instance.m_FloatingBg.raycastTarget);
+            TapLevel("Btn_Rideo");
+            AssertWon(18);
+        }
+
+        [Fact]
+        public void Level19RadioBeforeTheFansLeaveLoses()
+        {
+            Play<Mission12>(18);
+            TapLevel("Btn_Rideo");
+            AssertLost(37);
+        }
+
+        [Fact]
+        public void Level20MedalThenPhoneGetsTheBoysArrestedThenRadioWins()
+        {
+            Play<Mission13>(19);
+            TapLevel("Btn_Bags");
+            TapLevel("Btn_Bags");
+            TapLevel("Btn_Bags");
+            Use("M13JiangPai", "Btn_Boy");
+            Step();
+            UntilFree();
+            Use("M13ShouJi", "Btn_BigMom");
+            Step();
+            UntilFree();
+            TapLevel("Btn_Rideo");
+            AssertWon(19);
+        }
+
+        [Fact]
+        public void Level20PhoneBeforeTheBoysPoseLoses()
+        {
+            Play<Mission13>(19);
+            TapLevel("Btn_Bags");
+            TapLevel("Btn_Bags");
+            Use("M13ShouJi", "Btn_BigMom");
+            AssertLost(39);
+        }
+    }
+}
