@@ -39,10 +39,11 @@ namespace BRAVOLIO.Tests
             if (type == LogType.Exception && m_Exception == null) m_Exception = condition;
         }
 
-        /// <summary>A fresh start of the game on the same save, up to its start window.</summary>
+        /// <summary>A fresh start of the game on the same save, up to its start window (no operation flag is left from before, as in a new process).</summary>
         protected void StartGame()
         {
             Engine.Reset();
+            GameDataManager.ClearOperation();
             GameObject camera = new GameObject("Main Camera");
             camera.tag = "MainCamera";
             camera.AddComponent<Camera>();

@@ -13,12 +13,6 @@ namespace BRAVOLIO.Tests
     /// </summary>
     public class Levels11To20Tests : GameTest
     {
-        public Levels11To20Tests()
-        {
-            // A fresh process starts with no operation flags; the dictionary is static, so earlier tests leave theirs.
-            GameDataManager.ClearOperation();
-        }
-
         private static Window_Bag Bag { get { return Window<Window_Bag>(WindowName.Window_Bag); } }
 
         /// <summary>Saves progress up to the level, reopens the start window and starts the level from its button.</summary>
