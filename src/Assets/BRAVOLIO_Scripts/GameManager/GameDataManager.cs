@@ -50,7 +50,7 @@ namespace BRAVOLIO
                     if (bag != null)
                     {
                         string str = JsonUtility.ToJson(bag);
-                        FileManager.WriteFile("BagItems", str);
+                        FileManager.WriteFile("BagInfos", str);
                     }
                 }
             }
