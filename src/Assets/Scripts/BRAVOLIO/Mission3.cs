@@ -111,7 +111,7 @@ namespace BRAVOLIO
             UIRoot.Instance.m_FloatingBg.raycastTarget = true;
             isTiming = false;
             Click = 0;
-            for (int i = 0; i < Notes.Length; i++)
+            for (int i = 0; i < Noise.Length; i++)
             {
                 Noise[i].Hide();
             }

@@ -182,7 +182,6 @@ namespace BRAVOLIO
                         Mound.sprite = MoundSprites[Click];
                         SoilPit.Visiable();
                         Mound.Visiable();
-                        Click++;
                         ScreenTouch(false);
                     });
                 }
