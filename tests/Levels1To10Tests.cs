@@ -11,12 +11,6 @@ namespace BRAVOLIO.Tests
     {
         private static Window_Bag Bag { get { return Window<Window_Bag>(WindowName.Window_Bag); } }
 
-        /// <summary>The level flags are static: a fresh start of the program has none left from an earlier test.</summary>
-        public Levels1To10Tests()
-        {
-            GameDataManager.ClearOperation();
-        }
-
         /// <summary>Starts the level of that index as its button does, the levels before it saved as won.</summary>
         private T Level<T>(int index) where T : MissionBase
         {
