@@ -13,8 +13,8 @@ namespace BRAVOLIO
       private Vector2[] m_RegionPos;        //物体的原位置
       private int[] m_MyKey;                //点击时计算的路径
       
-      // Start is called before the first frame update
-      void Start()
+      // Init is called once, before the pop is first opened
+      public override void Init(string[] itemName)
       {
          m_MyKey = new int[m_Key.Length];
          //获取每个拖动物体的原位置
@@ -23,7 +23,7 @@ namespace BRAVOLIO
          {
             m_RegionPos[i] = m_MoveTrans[i].anchoredPosition;
          }
-         Init(new string[]{});
+         base.Init(itemName);
       }
 
       //被点击时调用

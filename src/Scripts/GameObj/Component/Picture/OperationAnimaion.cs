@@ -177,14 +177,6 @@ namespace BRAVOLIO
                     return;
                 }
             }
-            for (int i = 0; i < m_GetItemNames.Length; i++)
-            {
-                bag.GetItem(GameDataManager.GetItemInfo(m_GetItemNames[i]), true);
-            }
-            for (int i = 0; i < m_DeleteItemNames.Length; i++)
-            {
-                bag.DeleteItem(m_DeleteItemNames[i]);
-            }
             m_Tweener.PlayForward();
             GameDataManager.SetOperation(m_OperationName);
             bag.UnSelect();
