@@ -132,6 +132,20 @@ namespace BRAVOLIO
             m_SkipCallBack = null;
         }
 
+        /// <summary>
+        /// skip按钮：已付过的直接解锁，否则花费金币确认
+        /// </summary>
+        public void Btn_Skip()
+        {
+            SoundManager.Instance.PlayEffect(SoundName.common_button);
+            if (m_SkipConsume == 0)
+            {
+                m_SkipCallBack?.Invoke();
+                return;
+            }
+            WindowManager.Instance.OpenWindow<Window_CW>(WindowName.Window_CW).ShowSkip(m_SkipConsume, m_SkipCallBack);
+        }
+
         public void SelectItem(BagItem Item)
         {
             ItemInfo info = Item.m_Info;

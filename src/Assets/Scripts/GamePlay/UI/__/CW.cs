@@ -86,8 +86,9 @@ namespace BRAVOLIO
             OpenCWYesNo();
             m_YesCallback = () => {
 
-                if(GameDataManager.Gold >= 3)
+                if(GameDataManager.Gold >= Num)
                 {
+                    GameDataManager.Gold -= Num;
                     YesCallBack.Invoke();
                 }
                 else
@@ -95,6 +96,7 @@ namespace BRAVOLIO
                     m_CWTitleText.SetText(TextID.GoldNotEnough);
                     m_CWContent.SetText(TextID.GoldNotEnough);
                     OpenCWYesNo();
+                    Open();
                     m_YesCallback = () => {
                         WindowManager.Instance.OpenWindow<Window_Store>(WindowName.Window_Store);
                     };
