@@ -180,7 +180,7 @@ namespace BRAVOLIO
                         }
                         else
                         {
-                            m_BtnPreImage.gameObject.SetActive(true);
+                            m_BtnPreImage.gameObject.SetActive(false);
                             m_BtnNextImage.gameObject.SetActive(false);
                             firstBuyPanel.SetActive(false);
                         }
