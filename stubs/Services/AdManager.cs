@@ -1,6 +1,6 @@
 // Stand-in for the ad SDK the game shows its ads through (AdManager). No ad network is reached: every ad is ready,
 // a rewarded ad reports that it was watched on the next frame, and banner, clue and interstitial ads only record
-// whether they are showing.
+// whether they are showing. Only a test's own call (RewardAdReady = false) makes the rewarded ad not ready.
 using System;
 using UnityEngine;
 
@@ -32,7 +32,9 @@ public class AdManager
     public void HideClueAd() { IsClueShowing = false; }
     public bool IsInterAdOk() { return true; }
     public void ShowInterstitialAd_WaitTime(bool b) { IsInterstitialShowing = true; }
-    public bool IsRewardAdOk() { return true; }
+    /// <summary>Whether a rewarded ad is ready; only a test clears it.</summary>
+    public bool RewardAdReady { get; set; } = true;
+    public bool IsRewardAdOk() { return RewardAdReady; }
 
     public void ShowRewardAd(Action<bool> onResult, bool b = false)
     {

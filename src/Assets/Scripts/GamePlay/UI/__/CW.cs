@@ -215,8 +215,8 @@ namespace BRAVOLIO
         public void ShowInterAdTip(System.Action YesCallBack)
         {
             m_CWContent.text = LanguageManager.Instance.GetText((188).ToString());
-            m_CWOKText.text = LanguageManager.Instance.GetText((189).ToString());
             OpenCWOk();
+            m_CWOKText.text = LanguageManager.Instance.GetText((189).ToString());
             m_YesCallback = () =>
             {
                 YesCallBack?.Invoke();
