@@ -86,8 +86,9 @@ namespace BRAVOLIO
             OpenCWYesNo();
             m_YesCallback = () => {
 
-                if(GameDataManager.Gold >= 3)
+                if(GameDataManager.Gold >= Num)
                 {
+                    GameDataManager.Gold -= Num;
                     YesCallBack.Invoke();
                 }
                 else
@@ -95,6 +96,7 @@ namespace BRAVOLIO
                     m_CWTitleText.SetText(TextID.GoldNotEnough);
                     m_CWContent.SetText(TextID.GoldNotEnough);
                     OpenCWYesNo();
+                    Open();
                     m_YesCallback = () => {
                         WindowManager.Instance.OpenWindow<Window_Store>(WindowName.Window_Store);
                     };
@@ -213,8 +215,8 @@ namespace BRAVOLIO
         public void ShowInterAdTip(System.Action YesCallBack)
         {
             m_CWContent.text = LanguageManager.Instance.GetText((188).ToString());
-            m_CWOKText.text = LanguageManager.Instance.GetText((189).ToString());
             OpenCWOk();
+            m_CWOKText.text = LanguageManager.Instance.GetText((189).ToString());
             m_YesCallback = () =>
             {
                 YesCallBack?.Invoke();
