@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -39,11 +40,16 @@ namespace BRAVOLIO.Tests
             if (type == LogType.Exception && m_Exception == null) m_Exception = condition;
         }
 
-        /// <summary>A fresh start of the game on the same save, up to its start window (no operation flag is left from before, as in a new process).</summary>
+        /// <summary>
+        /// A fresh start of the game on the same save, up to its start window. As in a new process, no operation flag
+        /// is left from before and TipManager's instance is made anew, as its static constructor does.
+        /// </summary>
         protected void StartGame()
         {
             Engine.Reset();
             GameDataManager.ClearOperation();
+            typeof(TipManager).GetField("m_Instance", BindingFlags.NonPublic | BindingFlags.Static)
+                .SetValue(null, new GameObject("TipManager").AddComponent<TipManager>());
             GameObject camera = new GameObject("Main Camera");
             camera.tag = "MainCamera";
             camera.AddComponent<Camera>();

@@ -6,16 +6,6 @@ namespace BRAVOLIO.Tests
 {
     public class HintWindowTests : GameTest
     {
-        /// <summary>
-        /// TipManager's one instance outlives Engine.Reset, and its Init keeps the hints of the last test when the save
-        /// has no GameTips file, so each test starts it again on an empty one, as GameDataManager.Init does.
-        /// </summary>
-        public HintWindowTests()
-        {
-            File.WriteAllText(Path.Combine(SaveFolder, "GameTips"), "{}");
-            TipManager.Instance.Init(AssetBundleManager.Instance.LoadAsset<TextAsset>(AssetBundleNames.gcwgamedatas, "TipConfig"));
-        }
-
         private Window_AlreadyBuyTip Hints { get { return Window<Window_AlreadyBuyTip>(WindowName.Window_AlreadyBuyTip); } }
 
         private bool Panel(string name) { return Hints.transform.Find(name).gameObject.activeSelf; }
