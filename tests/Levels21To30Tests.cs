@@ -12,12 +12,6 @@ namespace BRAVOLIO.Tests
     /// </summary>
     public class Levels21To30Tests : GameTest
     {
-        /// <summary>The operation flags are static: a new game process starts without those of an earlier test.</summary>
-        public Levels21To30Tests()
-        {
-            GameDataManager.ClearOperation();
-        }
-
         private static Window_Bag Bag
         {
             get { return Window<Window_Bag>(WindowName.Window_Bag); }
