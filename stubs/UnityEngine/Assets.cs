@@ -28,7 +28,6 @@ namespace UnityEngine
     /// <summary>A blank sound.</summary>
     public sealed class AudioClip : Object
     {
-        public float length { get { return 1; } }
     }
 
     public class AssetBundleManifest : Object { }
@@ -39,7 +38,6 @@ namespace UnityEngine
         private Action<AsyncOperation> m_Completed;
 
         public bool isDone { get { return m_Done; } }
-        public float progress { get { return m_Done ? 1 : 0; } }
 
         /// <summary>Raised when the operation is done, whatever became of the objects; a late handler is called at once.</summary>
         public event Action<AsyncOperation> completed

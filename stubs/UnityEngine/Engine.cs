@@ -32,7 +32,6 @@ namespace UnityEngine
             Time.unscaledDeltaTime = deltaTime;
             Time.deltaTime = deltaTime * Time.timeScale;
             Time.time += Time.deltaTime;
-            Time.unscaledTime += deltaTime;
             Input.s_Down = keysDown ?? new KeyCode[0];
 
             Action[] actions = s_NextFrame.ToArray();
@@ -76,7 +75,7 @@ namespace UnityEngine
             s_Coroutines.Clear();
             s_NextFrame.Clear();
             DG.Tweening.DOTween.Clear();
-            Time.time = Time.deltaTime = Time.unscaledDeltaTime = Time.unscaledTime = 0;
+            Time.time = Time.deltaTime = Time.unscaledDeltaTime = 0;
             Time.timeScale = 1;
             Time.frameCount = 0;
             Input.s_Down = new KeyCode[0];
@@ -490,7 +489,6 @@ namespace UnityEngine
         public static float time { get; internal set; }
         public static float deltaTime { get; internal set; }
         public static float unscaledDeltaTime { get; internal set; }
-        public static float unscaledTime { get; internal set; }
         public static float timeScale { get; set; } = 1;
         public static int frameCount { get; internal set; }
     }

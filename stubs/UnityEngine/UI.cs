@@ -10,8 +10,6 @@ namespace UnityEngine
     public sealed class CanvasGroup : Behaviour
     {
         public float alpha = 1;
-        public bool interactable = true;
-        public bool blocksRaycasts = true;
     }
 
     public sealed class Camera : Behaviour
@@ -98,7 +96,6 @@ namespace UnityEngine.UI
         [Serializable]
         public class ButtonClickedEvent : UnityEvent { }
 
-        public bool interactable = true;
         public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
     }
 
@@ -120,8 +117,6 @@ namespace UnityEngine.Events
         [NonSerialized] private readonly List<UnityAction> m_Calls = new List<UnityAction>();
 
         public void AddListener(UnityAction call) { m_Calls.Add(call); }
-        public void RemoveListener(UnityAction call) { m_Calls.Remove(call); }
-        public void RemoveAllListeners() { m_Calls.Clear(); }
 
         public void Invoke()
         {
