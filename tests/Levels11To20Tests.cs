@@ -11,77 +11,15 @@ namespace BRAVOLIO.Tests
     /// and to one of its fail endings. Where the blank prefab lacks what the real one has (a pickup, a hidden
     /// object, a short sprite list), the test does that part through the game's own calls.
     /// </summary>
-    public class Levels11To20Tests : GameTest
+    public class Levels11To20Tests : LevelTest
     {
-        private static Window_Bag Bag { get { return Window<Window_Bag>(WindowName.Window_Bag); } }
-
-        /// <summary>Saves progress up to the level, reopens the start window and starts the level from its button.</summary>
-        private T Play<T>(int index) where T : MissionBase
-        {
-            GameDataManager.Mission = index;
-            Window<Window_Start>(WindowName.Window_Start).Open();
-            return Assert.IsType<T>(StartLevel(index));
-        }
-
-        /// <summary>Items a prefab pickup hands out.</summary>
-        private static void Give(params string[] items)
-        {
-            foreach (string item in items)
-            {
-                Bag.GetItem(item);
-            }
-        }
-
-        private void TapLevel(string method, object argument = null)
-        {
-            Tap(MissionManager.Instance.m_MissionNow.name, method, argument);
-        }
-
-        /// <summary>Taps the item in the bag once it has landed there.</summary>
-        private void Select(string item)
-        {
-            BagItem bagItem = Bag.m_VerticalTrans.Cast<Transform>().Select(t => t.GetComponent<BagItem>())
-                .First(b => b.m_Info != null && b.m_Info.m_ItemName == item);
-            StepUntil(() => bagItem.m_Trigger.enabled);
-            bagItem.Btn_ItemClick();
-        }
-
-        /// <summary>Taps the item in the bag, then the level's target.</summary>
-        private void Use(string item, string method, object argument = null)
-        {
-            Select(item);
-            TapLevel(method, argument);
-        }
-
-        /// <summary>Steps until the input blocker is lifted.</summary>
-        private void UntilFree()
-        {
-            StepUntil(() => !UIRoot.Instance.m_LoadingBg.raycastTarget);
-        }
-
-        private void AssertWon(int index)
-        {
-            StepUntil(() => IsOpen(WindowName.Window_Result));
-            Window_Result result = Window<Window_Result>(WindowName.Window_Result);
-            Assert.True(result.m_ResultGos[0].activeSelf && !result.m_ResultGos[1].activeSelf, "no success shown");
-            Assert.Equal(index + 1, GameDataManager.Mission);
-        }
-
-        private void AssertLost(int failIndex)
-        {
-            StepUntil(() => IsOpen(WindowName.Window_Result));
-            Window_Result result = Window<Window_Result>(WindowName.Window_Result);
-            Assert.True(result.m_ResultGos[1].activeSelf && !result.m_ResultGos[0].activeSelf, "no failure shown");
-            Assert.True(GameDataManager.GetSetttingData("Collect" + failIndex, false));
-        }
-
         [Fact]
         public void Level11PoleTearsTheAdThenRadioWins()
         {
-            Play<Mission5>(10);
+            Level<Mission5>(10);
             Give("M5Lyj");
             Use("M5Lyj", "TearAd");
-            UntilFree();
+            Ready();
             TapLevel("Btn_Rideo");
             AssertWon(10);
         }
@@ -89,7 +27,7 @@ namespace BRAVOLIO.Tests
         [Fact]
         public void Level11RadioBeforeTheAdIsTornLoses()
         {
-            Play<Mission5>(10);
+            Level<Mission5>(10);
             TapLevel("Btn_Rideo");
             AssertLost(21);
         }
@@ -97,7 +35,7 @@ namespace BRAVOLIO.Tests
         [Fact]
         public void Level12FourArrowsThenCopyingTheBoysDanceWins()
         {
-            Mission14 level = Play<Mission14>(11);
+            Mission14 level = Level<Mission14>(11);
             // The prefab hides the controller's arrows and gives each dance move two frames.
             for (int i = 0; i < 4; i++)
             {
@@ -144,7 +82,7 @@ namespace BRAVOLIO.Tests
         [Fact]
         public void Level12RadioWithoutTheArrowsLoses()
         {
-            Play<Mission14>(11);
+            Level<Mission14>(11);
             TapLevel("Btn_Rideo");
             AssertLost(25);
         }
@@ -152,14 +90,14 @@ namespace BRAVOLIO.Tests
         [Fact]
         public void Level13NoParkingSignSendsTheCarAwayThenRadioWins()
         {
-            Mission19 level = Play<Mission19>(12);
+            Mission19 level = Level<Mission19>(12);
             level.StopSign[0].gameObject.SetActive(false);
             level.StopSign[1].gameObject.SetActive(false);
             Give("M19PZiMu", "M19BuTiao");
             Use("M19PZiMu", "Btn_StopSign");
             Use("M19BuTiao", "Btn_StopSign");
             Step();
-            UntilFree();
+            Ready();
             TapLevel("Btn_Rideo");
             AssertWon(12);
         }
@@ -167,7 +105,7 @@ namespace BRAVOLIO.Tests
         [Fact]
         public void Level13RadioWhileTheCarHonksLoses()
         {
-            Play<Mission19>(12);
+            Level<Mission19>(12);
             TapLevel("Btn_Rideo");
             AssertLost(2);
         }
@@ -175,7 +113,7 @@ namespace BRAVOLIO.Tests
         [Fact]
         public void Level14ValvesClosedAndBoyDousedThenRadioWins()
         {
-            Mission24 level = Play<Mission24>(13);
+            Mission24 level = Level<Mission24>(13);
             // Two valve pictures, open and closed; valves 0, 2 and 4 start open.
             level.m_GroundLampSprites = level.m_GroundLampSprites.Take(2).ToArray();
             TapLevel("Btn_GroundLamp", 0);
@@ -184,7 +122,7 @@ namespace BRAVOLIO.Tests
             Give("M10ShuiTong");
             Use("M10ShuiTong", "Btn_Boy");
             Step();
-            UntilFree();
+            Ready();
             TapLevel("Btn_Rideo");
             AssertWon(13);
         }
@@ -192,7 +130,7 @@ namespace BRAVOLIO.Tests
         [Fact]
         public void Level14RadioWhileTheFountainsRunLoses()
         {
-            Play<Mission24>(13);
+            Level<Mission24>(13);
             TapLevel("Btn_Rideo");
             AssertLost(12);
         }
@@ -200,7 +138,7 @@ namespace BRAVOLIO.Tests
         [Fact]
         public void Level15ConsoleBuiltFromFourPartsWins()
         {
-            Mission29 level = Play<Mission29>(14);
+            Mission29 level = Level<Mission29>(14);
             for (int i = 1; i <= 4; i++)
             {
                 level.Console[i].gameObject.SetActive(false);
@@ -222,7 +160,7 @@ namespace BRAVOLIO.Tests
         [Fact]
         public void Level15TouchingTheLiveLampLoses()
         {
-            Play<Mission29>(14);
+            Level<Mission29>(14);
             TapLevel("Btn_Light");
             AssertLost(26);
         }
@@ -230,11 +168,11 @@ namespace BRAVOLIO.Tests
         [Fact]
         public void Level16BananaForTheMonkeyAndAGrassMatThenRadioWins()
         {
-            Play<Mission16>(15);
+            Level<Mission16>(15);
             Give("M13XiangJiao");
             Use("M13XiangJiao", "Btn_Monkey", 1);
             Step();
-            UntilFree();
+            Ready();
             // Two grass pickups, each wired to the level's GetItem.
             Give("M16Cao");
             TapLevel("GetItem");
@@ -253,7 +191,7 @@ namespace BRAVOLIO.Tests
         [Fact]
         public void Level16StoneKickedTwiceBreaksTheGlassAndLoses()
         {
-            Play<Mission16>(15);
+            Level<Mission16>(15);
             TapLevel("Btn_Stone");
             TapLevel("Btn_Stone");
             AssertLost(28);
@@ -262,13 +200,13 @@ namespace BRAVOLIO.Tests
         [Fact]
         public void Level17CoinForSurfboardUncleFetchesRadioWins()
         {
-            Play<Mission17>(16);
+            Level<Mission17>(16);
             Give("M17YingBi");
             Use("M17YingBi", "Btn_Man");
             Tap("Window_Bag", "ClosePropInfo");
             Use("M17ChongLangBan", "Btn_Uncle");
             Step();
-            UntilFree();
+            Ready();
             Use("M17BoFangQi", "Btn_BigMom");
             AssertWon(16);
         }
@@ -276,7 +214,7 @@ namespace BRAVOLIO.Tests
         [Fact]
         public void Level17TouchingTheCrabLoses()
         {
-            Play<Mission17>(16);
+            Level<Mission17>(16);
             TapLevel("Btn_Crab");
             AssertLost(30);
         }
@@ -284,24 +222,24 @@ namespace BRAVOLIO.Tests
         [Fact]
         public void Level18DressedScarecrowScaresThePigeonsThenRadioWins()
         {
-            Mission18 level = Play<Mission18>(17);
+            Mission18 level = Level<Mission18>(17);
             level.CrossItem[0].gameObject.SetActive(false);
             level.CrossItem[1].gameObject.SetActive(false);
             Give("M18ShiTou");
             Use("M18ShiTou", "Btn_Dove", 0);
             Step();
-            UntilFree();
+            Ready();
             Give("M18YuMao", "M18LuWei");
             Use("M18YuMao", "Btn_Tony");
             Step();
-            UntilFree();
+            Ready();
             Use("M18LuWei", "Btn_Tony");
             Step();
-            UntilFree();
+            Ready();
             Use("M18YuMaoYiFu", "Btn_Cross");
             Use("M18MaoZi", "Btn_Cross");
             Step();
-            UntilFree();
+            Ready();
             TapLevel("Btn_Rideo");
             AssertWon(17);
         }
@@ -309,7 +247,7 @@ namespace BRAVOLIO.Tests
         [Fact]
         public void Level18RadioWithThePigeonsStillThereLoses()
         {
-            Play<Mission18>(17);
+            Level<Mission18>(17);
             TapLevel("Btn_Rideo");
             AssertLost(57);
         }
@@ -317,15 +255,15 @@ namespace BRAVOLIO.Tests
         [Fact]
         public void Level19BatSignalAndBasketballClearTheFansThenRadioWins()
         {
-            Play<Mission12>(18);
+            Level<Mission12>(18);
             Give("M12BianFu");
             Use("M12BianFu", "Btn_Light");
             Step();
-            StepUntil(() => !UIRoot.Instance.m_FloatingBg.raycastTarget);
+            Ready();
             Give("M12LanQiu");
             Use("M12LanQiu", "Btn_Cxk");
             Step();
-            StepUntil(() => !UIRoot.Instance.m_FloatingBg.raycastTarget);
+            Ready();
             TapLevel("Btn_Rideo");
             AssertWon(18);
         }
@@ -333,7 +271,7 @@ namespace BRAVOLIO.Tests
         [Fact]
         public void Level19RadioBeforeTheFansLeaveLoses()
         {
-            Play<Mission12>(18);
+            Level<Mission12>(18);
             TapLevel("Btn_Rideo");
             AssertLost(37);
         }
@@ -341,16 +279,16 @@ namespace BRAVOLIO.Tests
         [Fact]
         public void Level20MedalThenPhoneGetsTheBoysArrestedThenRadioWins()
         {
-            Play<Mission13>(19);
+            Level<Mission13>(19);
             TapLevel("Btn_Bags");
             TapLevel("Btn_Bags");
             TapLevel("Btn_Bags");
             Use("M13JiangPai", "Btn_Boy");
             Step();
-            UntilFree();
+            Ready();
             Use("M13ShouJi", "Btn_BigMom");
             Step();
-            UntilFree();
+            Ready();
             TapLevel("Btn_Rideo");
             AssertWon(19);
         }
@@ -358,7 +296,7 @@ namespace BRAVOLIO.Tests
         [Fact]
         public void Level20PhoneBeforeTheBoysPoseLoses()
         {
-            Play<Mission13>(19);
+            Level<Mission13>(19);
             TapLevel("Btn_Bags");
             TapLevel("Btn_Bags");
             Use("M13ShouJi", "Btn_BigMom");

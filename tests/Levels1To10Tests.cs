@@ -7,65 +7,17 @@ namespace BRAVOLIO.Tests
     /// <summary>
     /// Levels 1 to 10 (Mission1, 2, 3, 4, 6, 7, 11, 8, 9, 10) played from their level button to a win and to a failure.
     /// </summary>
-    public class Levels1To10Tests : GameTest
+    public class Levels1To10Tests : LevelTest
     {
-        private static Window_Bag Bag { get { return Window<Window_Bag>(WindowName.Window_Bag); } }
-
-        /// <summary>Starts the level of that index as its button does, the levels before it saved as won.</summary>
-        private T Level<T>(int index) where T : MissionBase
-        {
-            if (index > 0)
-            {
-                GameDataManager.Mission = index;
-                Window<Window_Start>(WindowName.Window_Start).Open();
-            }
-            return Assert.IsType<T>(StartLevel(index));
-        }
-
-        /// <summary>What a prefab pickup does: the item pops up (the game pauses), the player closes the pop-up.</summary>
+        /// <summary>
+        /// What a prefab pickup with a pop-up does: the item pops up (the game pauses), the player closes the pop-up.
+        /// </summary>
         private void PickUp(string item, System.Action complete = null)
         {
             Bag.PopAddItem(item);
             complete?.Invoke();
             Tap("Window_Bag", "ClosePropInfo");
             Step();
-        }
-
-        /// <summary>The player taps that item in the bag.</summary>
-        private void Select(string item)
-        {
-            Object.FindObjectsOfType<BagItem>().First(i => i.m_Info != null && i.m_Info.m_ItemName == item).Btn_ItemClick();
-            Assert.True(Bag.IsSelect(item));
-        }
-
-        /// <summary>Waits, as the player must, until the screen takes taps again.</summary>
-        private void WaitForInput()
-        {
-            StepUntil(() => !UIRoot.Instance.m_LoadingBg.raycastTarget && !UIRoot.Instance.m_FloatingBg.raycastTarget, 10);
-        }
-
-        private Window_Result Result(float maxSeconds)
-        {
-            StepUntil(() => IsOpen(WindowName.Window_Result), maxSeconds);
-            return Window<Window_Result>(WindowName.Window_Result);
-        }
-
-        private void AssertWon(int index, float maxSeconds)
-        {
-            Assert.False(IsOpen(WindowName.Window_Result));
-            Window_Result result = Result(maxSeconds);
-            Assert.True(result.m_ResultGos[0].activeSelf);
-            Assert.False(result.m_ResultGos[1].activeSelf);
-            Assert.Equal(index + 1, GameDataManager.Mission);
-        }
-
-        private void AssertFailed(int failIndex, float maxSeconds)
-        {
-            Assert.False(IsOpen(WindowName.Window_Result));
-            Window_Result result = Result(maxSeconds);
-            Assert.True(result.m_ResultGos[1].activeSelf);
-            Assert.False(result.m_ResultGos[0].activeSelf);
-            Assert.True(GameDataManager.GetSetttingData("Collect" + failIndex, false));
         }
 
         [Fact]
@@ -82,7 +34,7 @@ namespace BRAVOLIO.Tests
         {
             Level<Mission2>(1);
             Tap("Mission2", "Btn_Kickout");
-            WaitForInput();
+            Ready();
             Tap("Mission2", "Btn_Radio");
             AssertWon(1, 7);
         }
@@ -92,7 +44,7 @@ namespace BRAVOLIO.Tests
         {
             Level<Mission2>(1);
             Tap("Mission2", "Btn_Radio");
-            AssertFailed(0, 11);
+            AssertLost(0, 11);
         }
 
         [Fact]
@@ -102,7 +54,7 @@ namespace BRAVOLIO.Tests
             PickUp("M3BanShou");
             Select("M3BanShou");
             Tap("Mission3", "Btn_Radio");
-            WaitForInput();
+            Ready();
             Assert.False(Bag.IsSelect());
             Tap("Mission3", "Btn_Radio");
             AssertWon(2, 6);
@@ -117,7 +69,7 @@ namespace BRAVOLIO.Tests
                 Tap("Mission3", "Btn_Radio");
                 Step(0.2f);
             }
-            AssertFailed(1, 6);
+            AssertLost(1, 6);
         }
 
         [Fact]
@@ -135,7 +87,7 @@ namespace BRAVOLIO.Tests
         {
             Level<Mission4>(3);
             Tap("Mission4", "Btn_Rideo");
-            AssertFailed(2, 3);
+            AssertLost(2, 3);
         }
 
         [Fact]
@@ -162,7 +114,7 @@ namespace BRAVOLIO.Tests
             PickUp("M6GuangDieA");
             Select("M6GuangDieA");
             Tap("Mission6", "Btn_Rideo");
-            AssertFailed(3, 3);
+            AssertLost(3, 3);
         }
 
         [Fact]
@@ -188,7 +140,7 @@ namespace BRAVOLIO.Tests
             PickUp("M7DianChi");
             Select("M7DianChi");
             Tap("Mission7", "SetGarbage", 0);
-            AssertFailed(6, 3);
+            AssertLost(6, 3);
         }
 
         [Fact]
@@ -213,7 +165,7 @@ namespace BRAVOLIO.Tests
         {
             Level<Mission11>(6);
             Tap("Mission11", "Btn_Rideo");
-            AssertFailed(7, 4);
+            AssertLost(7, 4);
         }
 
         /// <summary>The fountains' two sprites (on, off), as the prefab has them.</summary>
@@ -248,7 +200,7 @@ namespace BRAVOLIO.Tests
             Select("M8HuaSa");
             Tap("Mission8", "Btn_Boy");
             Tap("Mission8", "Btn_Rideo");
-            AssertFailed(13, 4);
+            AssertLost(13, 4);
         }
 
         [Fact]
@@ -261,7 +213,7 @@ namespace BRAVOLIO.Tests
             for (int i = 0; i < 2; i++)
             {
                 Tap("Mission9", "Btn_Slide");
-                WaitForInput();
+                Ready();
             }
             Assert.True(GameDataManager.GetOperation("BoyLeave"));
             Assert.True(mission.Shovel.gameObject.activeSelf);
@@ -275,7 +227,7 @@ namespace BRAVOLIO.Tests
         {
             Level<Mission9>(8);
             Tap("Mission9", "Btn_Slide");
-            AssertFailed(16, 3);
+            AssertLost(16, 3);
         }
 
         [Fact]
@@ -298,12 +250,12 @@ namespace BRAVOLIO.Tests
             for (int i = 0; i < 3; i++)
             {
                 Tap("Mission10", "Btn_Bunkers");
-                WaitForInput();
+                Ready();
                 Assert.Same(mission.SoilPitSprites[i], mission.SoilPit.sprite);
                 Assert.Same(mission.MoundSprites[i], mission.Mound.sprite);
             }
             Tap("Mission10", "Btn_Bunkers");
-            AssertFailed(19, 4);
+            AssertLost(19, 4);
         }
     }
 }
