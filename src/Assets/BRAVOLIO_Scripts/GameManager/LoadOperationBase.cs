@@ -3,7 +3,7 @@ using System.Collections;
 namespace BRAVOLIO
 {
     /// <summary>
-    /// 异步加载场景的操作，可在协程中yield等待完成
+    /// 异步加载的操作（场景或资源），可在协程中yield等待完成
     /// </summary>
     public abstract class LoadOperationBase : IEnumerator
     {
