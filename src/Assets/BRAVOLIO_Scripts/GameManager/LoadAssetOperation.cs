@@ -1,4 +1,3 @@
-using System.Collections;
 using UnityEngine;
 
 namespace BRAVOLIO
@@ -8,32 +7,20 @@ namespace BRAVOLIO
     /// </summary>
     public class LoadAssetOperation : LoadAssetOperationBase
     {
-        private AssetBundleRequest m_Request;
         private LoadFinishCallBack m_CallBack;
-        private bool m_IsDone;
-
-        public override bool IsDone
-        {
-            get { return m_IsDone; }
-        }
 
         public LoadAssetOperation(AssetBundleRequest request, LoadFinishCallBack callBack)
         {
-            m_Request = request;
             m_CallBack = callBack;
-            CoroutineManager.Instance.StartCoroutine(Load());
+            request.completed += Loaded;
         }
 
-        IEnumerator Load()
+        private void Loaded(AsyncOperation request)
         {
-            while (!m_Request.isDone)
-            {
-                yield return null;
-            }
-            m_IsDone = true;
+            IsDone = true;
             if (m_CallBack != null)
             {
-                m_CallBack(m_Request.asset);
+                m_CallBack(((AssetBundleRequest)request).asset);
             }
         }
     }

@@ -8,20 +8,12 @@ namespace BRAVOLIO
     /// </summary>
     public class LoadLevelOperation : LoadOperationBase
     {
-        private AsyncOperation m_Request;
         private System.Action m_CallBack;
-        private bool m_IsDone;
-
-        public override bool IsDone
-        {
-            get { return m_IsDone; }
-        }
 
         public LoadLevelOperation(string levelName, LoadSceneMode mode, System.Action callBack)
         {
-            m_Request = SceneManager.LoadSceneAsync(levelName, mode);
             m_CallBack = callBack;
-            m_Request.completed += Loaded;
+            SceneManager.LoadSceneAsync(levelName, mode).completed += Loaded;
         }
 
         /// <summary>
@@ -29,7 +21,7 @@ namespace BRAVOLIO
         /// </summary>
         private void Loaded(AsyncOperation request)
         {
-            m_IsDone = true;
+            IsDone = true;
             if (m_CallBack != null)
             {
                 m_CallBack();

@@ -10,7 +10,7 @@ namespace BRAVOLIO
         /// <summary>
         /// 是否加载完成
         /// </summary>
-        public abstract bool IsDone { get; }
+        public bool IsDone { get; protected set; }
 
         public object Current
         {
