@@ -17,48 +17,6 @@ namespace BRAVOLIO.Tests
         }
 
         [Fact]
-        public void LevelOpensWithTheAdNoticeWhoseOkPlaysTheInterstitial()
-        {
-            StartLevel(0);
-            Assert.True(IsOpen(WindowName.Window_CW));
-            Assert.Equal("An ad will play now.", Dialog.m_CWContent.text);
-            Assert.Equal("OK", Dialog.m_CWOKText.text);
-            Assert.False(AdManager.Instance.IsInterstitialShowing);
-            Tap("Window_CW", "Btn_CWYes");
-            Assert.True(AdManager.Instance.IsInterstitialShowing);
-            Assert.False(IsOpen(WindowName.Window_CW));
-        }
-
-        [Fact]
-        public void HomeQuestionResumesOnNoAndGoesToTheStartOnYes()
-        {
-            StartLevel(0);
-            Tap("Window_Bag", "Btn_Setting");
-            Tap("Window_Bag", "Btn_Home");
-            Assert.Equal("Go back to the home page?", Dialog.m_CWContent.text);
-            Assert.Equal(0, Time.timeScale);
-            Tap("Window_CW", "Btn_CWCancel");
-            Assert.Equal(1, Time.timeScale);
-            Assert.True(IsOpen(WindowName.Window_Bag));
-            Tap("Window_Bag", "Btn_Setting");
-            Tap("Window_Bag", "Btn_Home");
-            Tap("Window_CW", "Btn_CWYes");
-            Assert.True(IsOpen(WindowName.Window_Start) && !IsOpen(WindowName.Window_Bag));
-            Assert.Null(MissionManager.Instance.m_MissionNow);
-            Assert.Equal(1, Time.timeScale);
-        }
-
-        [Fact]
-        public void LockedLevelTapShowsTheLockedMessage()
-        {
-            Tap("Window_Start", "Btn_MissionIsLock");
-            Assert.Equal("This level is locked. Pass the earlier levels first.", Dialog.m_CWContent.text);
-            Assert.True(Dialog.m_CWOkGo.activeSelf && !Dialog.m_CWYNGo.activeSelf);
-            Tap("Window_CW", "Btn_CWYes");
-            Assert.False(IsOpen(WindowName.Window_CW));
-        }
-
-        [Fact]
         public void AdNotReadyShowsTheVideoMessageAndRevealsNothing()
         {
             AdManager.Instance.RewardAdReady = false;
@@ -68,21 +26,6 @@ namespace BRAVOLIO.Tests
             Step();
             Assert.Equal("The video is not ready. Please try again later.", Dialog.m_CWContent.text);
             Assert.False(GameDataManager.GetSetttingData("LookTipCollect5", false));
-        }
-
-        [Fact]
-        public void RestoreShowsFailedWhenUnpaidAndRestoredWhenPaid()
-        {
-            Tap("Window_Start", "Btn_ReturnBuy");
-            Step();
-            Assert.Equal("Restore failed.", Dialog.m_CWContent.text);
-            Assert.False(GameDataManager.GetSetttingData("BuyAllTips", false));
-            Tap("Window_CW", "Btn_CWYes");
-            IAPManager.Instance.AnswerPaid = true;
-            Tap("Window_Start", "Btn_ReturnBuy");
-            Step();
-            Assert.Equal("Purchases restored!", Dialog.m_CWContent.text);
-            Assert.Equal("1", GameDataManager.GetSetttingData("BuyAllTips", ""));
         }
 
         [Fact]

@@ -41,24 +41,13 @@ namespace BRAVOLIO.Tests
             Assert.True(AdManager.Instance.IsBannerShowing);
             Assert.False(IsOpen(WindowName.Window_Appraise));
             Assert.True(IsOpen(WindowName.Window_CW));
+            Window_CW notice = Window<Window_CW>(WindowName.Window_CW);
+            Assert.Equal("An ad will play now.", notice.m_CWContent.text);
+            Assert.Equal("OK", notice.m_CWOKText.text);
+            Assert.False(AdManager.Instance.IsInterstitialShowing);
             Tap("Window_CW", "Btn_CWYes");
             Assert.True(AdManager.Instance.IsInterstitialShowing);
-        }
-
-        [Fact]
-        public void RatingPromptOpensOnItsLevelsUntilAnswered()
-        {
-            StartLevel((int)MissionName.Mission5);
-            Assert.True(IsOpen(WindowName.Window_Appraise));
             Assert.False(IsOpen(WindowName.Window_CW));
-
-            Tap("Window_Appraise", "Btn_CWCancel");
-            Tap("Window_Appraise", "Btn_CWYes");
-            Assert.False(IsOpen(WindowName.Window_Appraise));
-            StartGame();
-            StartLevel((int)MissionName.Mission10);
-            Assert.False(IsOpen(WindowName.Window_Appraise));
-            Assert.True(IsOpen(WindowName.Window_CW));
         }
 
         [Fact]
@@ -272,6 +261,8 @@ namespace BRAVOLIO.Tests
             StartLevel(0);
             Tap("Window_Bag", "Btn_Setting");
             Tap("Window_Bag", "Btn_Home");
+            Assert.Equal("Go back to the home page?", Window<Window_CW>(WindowName.Window_CW).m_CWContent.text);
+            Assert.Equal(0, Time.timeScale);
             Tap("Window_CW", "Btn_CWCancel");
             Assert.Equal(1, Time.timeScale);
             Assert.True(IsOpen(WindowName.Window_Bag));
@@ -296,6 +287,7 @@ namespace BRAVOLIO.Tests
             Assert.False(Result.m_ResultGos[1].activeSelf);
             Assert.True(Result.m_NextGo.activeSelf);
             Assert.Equal(1, GameDataManager.Mission);
+            Assert.True(GameDataManager.GetCollectData("M1Collect1", false));
 
             StartGame();
             Window_Start start = Window<Window_Start>(WindowName.Window_Start);

@@ -21,15 +21,6 @@ namespace BRAVOLIO.Tests
         }
 
         [Fact]
-        public void Level1_RadioWins()
-        {
-            Level<Mission1>(0);
-            Tap("Mission1", "Btn_Radio");
-            AssertWon(0, 7);
-            Assert.True(GameDataManager.GetCollectData("M1Collect1", false));
-        }
-
-        [Fact]
         public void Level2_KickTheBallThenRadioWins()
         {
             Level<Mission2>(1);

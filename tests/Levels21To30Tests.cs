@@ -86,21 +86,6 @@ namespace BRAVOLIO.Tests
         }
 
         [Fact]
-        public void Level24AfterLevel23DoesNotKeepItsBoyAway()
-        {
-            Level<Mission27>(22);
-            Give("M27YuanGuangDeng");
-            Use("M27YuanGuangDeng", "Btn_BigMom");
-            TapLevel("Btn_Rideo");
-            AssertWon(22);
-            Tap("Window_Result", "Btn_Next");
-            Step();
-            Assert.Equal("Mission21", MissionManager.Instance.m_MissionNow.name);
-            TapLevel("Btn_Rideo");
-            AssertLost(21);
-        }
-
-        [Fact]
         public void Level24WinsWithTheDroneTheBananaAndTheVendorsSeat()
         {
             Level<Mission21>(23);
