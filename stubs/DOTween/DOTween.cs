@@ -564,26 +564,5 @@ namespace DG.Tweening
                 t.Rewind();
             }
         }
-
-        /// <summary>Goes to the end and calls OnComplete; a tween that loops for ever is left alone.</summary>
-        public static void Complete(this Tween t)
-        {
-            if (t != null && t.parent == null)
-            {
-                t.Complete();
-            }
-        }
-
-        public static void Kill(this Tween t, bool complete = false)
-        {
-            if (t != null && t.active && t.parent == null)
-            {
-                if (complete)
-                {
-                    t.Complete();
-                }
-                t.Kill();
-            }
-        }
     }
 }

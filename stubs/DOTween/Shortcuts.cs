@@ -104,11 +104,11 @@ namespace DG.Tweening
             });
         }
 
-        public static int DOKill(this Component target, bool complete = false)
+        public static int DOKill(this Component target)
         {
             return ForTarget(target, t =>
             {
-                t.Kill(complete);
+                t.Kill();
                 return true;
             });
         }
