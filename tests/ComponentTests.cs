@@ -16,8 +16,6 @@ namespace BRAVOLIO.Tests
         private const string Tape = "M5Lyj";
         private const string Hint = "195";
 
-        private Window_Bag Bag { get { return Window<Window_Bag>(WindowName.Window_Bag); } }
-
         private static PointerEventData Pointer(float x = 0, float y = 0)
         {
             return new PointerEventData(EventSystem.current) { position = new Vector2(x, y) };

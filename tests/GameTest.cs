@@ -62,6 +62,8 @@ namespace BRAVOLIO.Tests
             return WindowManager.Instance == null ? null : WindowManager.Instance.GetWindow<T>(name);
         }
 
+        protected static Window_Bag Bag { get { return Window<Window_Bag>(WindowName.Window_Bag); } }
+
         protected static bool IsOpen(WindowName name)
         {
             WindowBase window = Window<WindowBase>(name);

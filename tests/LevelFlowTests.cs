@@ -10,8 +10,6 @@ namespace BRAVOLIO.Tests
     /// </summary>
     public class LevelFlowTests : GameTest
     {
-        private Window_Bag Bag { get { return Window<Window_Bag>(WindowName.Window_Bag); } }
-
         private Window_Result Result { get { return Window<Window_Result>(WindowName.Window_Result); } }
 
         /// <summary>An item of a type no shipped item has, as a prefab's item would be.</summary>

@@ -10,11 +10,6 @@ namespace BRAVOLIO.Tests
     /// </summary>
     public abstract class LevelTest : GameTest
     {
-        protected static Window_Bag Bag
-        {
-            get { return Window<Window_Bag>(WindowName.Window_Bag); }
-        }
-
         /// <summary>
         /// Starts the level of that index (0 is level 1) from its button. The levels before it are saved as won and the
         /// game is started anew on that save, as a player who got that far finds it.

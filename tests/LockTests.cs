@@ -15,8 +15,6 @@ namespace BRAVOLIO.Tests
         private const string Box = "M7PingGuoHe";
         private const string Key = "M3BanShou";
 
-        private Window_Bag Bag { get { return Window<Window_Bag>(WindowName.Window_Bag); } }
-
         /// <summary>Level 1 with the lock T on its child named Box, hidden as a pop is in its prefab, with n triggers.</summary>
         private T PlaceLock<T>(int triggers) where T : LockBase
         {

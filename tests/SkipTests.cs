@@ -5,8 +5,6 @@ namespace BRAVOLIO.Tests
 {
     public class SkipTests : GameTest
     {
-        private Window_Bag Bag { get { return Window<Window_Bag>(WindowName.Window_Bag); } }
-
         /// <summary>Gold as a player earns it: one store ad a coin, the store reached from the level's hint window.</summary>
         private void EarnGold(int gold)
         {
