@@ -55,7 +55,7 @@ namespace BRAVOLIO.Tests
         }
 
         [Fact]
-        public void TooLittleGoldOffersTheStoreAndKeepsTheLockShut()
+        public void TooLittleGoldOffersTheStoreAndKeepsTheLockShutAndItsTitleDoesNotStay()
         {
             StartLevel(0);
             EarnGold(5);
@@ -68,6 +68,10 @@ namespace BRAVOLIO.Tests
             Assert.Equal("Not enough gold", Window<Window_CW>(WindowName.Window_CW).m_CWContent.text);
             Tap("Window_CW", "Btn_CWYes");
             Assert.True(IsOpen(WindowName.Window_Store));
+
+            Tap("Window_Store", "Btn_CloseWindow");
+            Tap("Window_Bag", "Btn_Shop");
+            Assert.Equal("", Window<Window_CW>(WindowName.Window_CW).m_CWTitleText.text);
         }
     }
 }

@@ -170,6 +170,7 @@ namespace BRAVOLIO
         /// </summary>
         public void ShowAppraiseConfirm()
         {
+            m_CWTitleText.text = string.Empty;
             OpenCWYesNo();
             m_YesCallback = () =>
             {
@@ -194,6 +195,7 @@ namespace BRAVOLIO
         
         public void PleaseLookTip() 
         {
+            m_CWTitleText.text = string.Empty;
             m_CWContent.text = LanguageManager.Instance.GetText(195.ToString());
             OpenCWOk();
             m_YesCallback = () =>
@@ -204,6 +206,7 @@ namespace BRAVOLIO
         
         public void MissionIsLock()
         {
+            m_CWTitleText.text = string.Empty;
             m_CWContent.text = LanguageManager.Instance.GetText(194.ToString());
             OpenCWOk();
             m_YesCallback = () =>
@@ -214,6 +217,7 @@ namespace BRAVOLIO
         
         public void ShowInterAdTip(System.Action YesCallBack)
         {
+            m_CWTitleText.text = string.Empty;
             m_CWContent.text = LanguageManager.Instance.GetText((188).ToString());
             OpenCWOk();
             m_CWOKText.text = LanguageManager.Instance.GetText((189).ToString());
@@ -230,6 +234,7 @@ namespace BRAVOLIO
 
         public void ShowBuyAllTips() 
         {
+            m_CWTitleText.text = string.Empty;
             iapItem = IAPManager.Instance.GetIAPItemByID(m_ID);
             m_CWContent.text = LanguageManager.Instance.GetText(164.ToString()).Replace("[num]",IAPManager.Instance.GetProdectPrice( m_ID).ToString());
             OpenCWYesNo();
@@ -262,6 +267,7 @@ namespace BRAVOLIO
         }
         public void ShowBuyAllTipsSucc() 
         {
+            m_CWTitleText.text = string.Empty;
             m_CWContent.text = LanguageManager.Instance.GetText((165).ToString());
             OpenCWOk();
             m_YesCallback = () =>
