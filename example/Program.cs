@@ -2,6 +2,8 @@
 // frames in real time at Application.targetFrameRate, prints the log, and reads the player's actions from standard
 // input, one a line:
 //   Object.Method [argument]   a tap on a button wired to that method
+//   bag ITEM                   a tap on the bag slot that shows ITEM
+//   pick ITEM                  a tap on the level's pickup that holds ITEM
 //   key Escape                 a key pressed for one frame
 //   pause / resume             the phone sends the game to the background and back
 //   wait N                     N seconds pass before the next line is read
@@ -52,6 +54,8 @@ while (!quit)
             else if (command == "pause" || command == "resume") Pause(command == "pause");
             else if (command == "wait") waitUntil = clock.Elapsed.TotalSeconds + double.Parse(argument, CultureInfo.InvariantCulture);
             else if (command == "look") Look();
+            else if (command == "bag") TapBagItem(argument);
+            else if (command == "pick") Pick(argument);
             else Tap(command, argument);
         }
         else if (endOfInput)
@@ -83,6 +87,40 @@ void Tap(string target, string argument)
     else go.SendMessage(method, argument);
 }
 
+// The bag's slots in the order they are shown, each with the item it holds.
+BagItem[] BagItems()
+{
+    Window_Bag bag = GameObject.Find("Window_Bag")?.GetComponent<Window_Bag>();
+    if (bag == null) return new BagItem[0];
+    return bag.m_VerticalTrans.Cast<Transform>().Select(t => t.GetComponent<BagItem>()).Where(i => i != null && i.gameObject.activeSelf && i.m_Info != null).ToArray();
+}
+
+void TapBagItem(string item)
+{
+    BagItem slot = BagItems().FirstOrDefault(i => i.m_Info.m_ItemName == item);
+    if (slot == null) Console.WriteLine("> nothing to tap: " + item);
+    else slot.SendMessage("Btn_ItemClick");
+}
+
+// The blank level holds no pickup of its own, so this does what a pickup does: the item panel opens.
+void Pick(string item)
+{
+    Window_Bag bag = GameObject.Find("Window_Bag")?.GetComponent<Window_Bag>();
+    if (bag == null)
+    {
+        Console.WriteLine("> nothing to tap: " + item);
+        return;
+    }
+    try
+    {
+        bag.PopAddItem(item);
+    }
+    catch (Exception e)
+    {
+        UnityEngine.Debug.LogException(e);
+    }
+}
+
 void Pause(bool paused)
 {
     foreach (MonoBehaviour mb in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>())
@@ -108,4 +146,5 @@ void Look()
     {
         if (text.isActiveAndEnabled && text.text != "" && text.transform.root == root.transform) Console.WriteLine("> \"" + text.text + "\" (" + text.name + ")");
     }
+    if (GameObject.Find("Window_Bag") != null) Console.WriteLine("> bag: " + string.Join(", ", BagItems().Select(i => i.m_Info.m_ItemName)));
 }
