@@ -87,17 +87,19 @@ void Tap(string target, string argument)
     else go.SendMessage(method, argument);
 }
 
+// The bag window while it is shown, else null.
+Window_Bag ShownBag() => GameObject.Find("Window_Bag")?.GetComponent<Window_Bag>();
+
 // The bag's slots in the order they are shown, each with the item it holds.
-BagItem[] BagItems()
+BagItem[] BagItems(Window_Bag bag)
 {
-    Window_Bag bag = GameObject.Find("Window_Bag")?.GetComponent<Window_Bag>();
-    if (bag == null) return new BagItem[0];
     return bag.m_VerticalTrans.Cast<Transform>().Select(t => t.GetComponent<BagItem>()).Where(i => i != null && i.gameObject.activeSelf && i.m_Info != null).ToArray();
 }
 
 void TapBagItem(string item)
 {
-    BagItem slot = BagItems().FirstOrDefault(i => i.m_Info.m_ItemName == item);
+    Window_Bag bag = ShownBag();
+    BagItem slot = bag == null ? null : BagItems(bag).FirstOrDefault(i => i.m_Info.m_ItemName == item);
     if (slot == null) Console.WriteLine("> nothing to tap: " + item);
     else slot.SendMessage("Btn_ItemClick");
 }
@@ -105,7 +107,7 @@ void TapBagItem(string item)
 // The blank level holds no pickup of its own, so this does what a pickup does: the item panel opens.
 void Pick(string item)
 {
-    Window_Bag bag = GameObject.Find("Window_Bag")?.GetComponent<Window_Bag>();
+    Window_Bag bag = ShownBag();
     if (bag == null)
     {
         Console.WriteLine("> nothing to tap: " + item);
@@ -146,5 +148,6 @@ void Look()
     {
         if (text.isActiveAndEnabled && text.text != "" && text.transform.root == root.transform) Console.WriteLine("> \"" + text.text + "\" (" + text.name + ")");
     }
-    if (GameObject.Find("Window_Bag") != null) Console.WriteLine("> bag: " + string.Join(", ", BagItems().Select(i => i.m_Info.m_ItemName)));
+    Window_Bag bag = ShownBag();
+    if (bag != null) Console.WriteLine("> bag: " + string.Join(", ", BagItems(bag).Select(i => i.m_Info.m_ItemName)));
 }
