@@ -173,7 +173,13 @@ namespace BRAVOLIO
         {
             SoundManager.Instance.PlayEffect(SoundName.common_button);
             m_MissionSelectGo.SetActive(false);
-
+            for (int i = 0; i < m_Mission.Length; i++)
+            {
+                m_Mission[i].rectTransform.DOKill();
+                m_Mission[i].rectTransform.DOScale(Vector3.one, 0.1f);
+            }
+            m_BeforeSelect = -1;
+            m_NowSelect = -2;
         }
 
         public void Btn_MissionSelect(int Missionindex)
@@ -196,7 +202,7 @@ namespace BRAVOLIO
             if (m_NowSelect == Missionindex)
             {
                 GameManager.Instance.StartMission((MissionName)m_NowSelect);
-                m_Mission[Missionindex].rectTransform.DOPause();
+                m_Mission[Missionindex].rectTransform.DOKill();
                 m_Mission[Missionindex].rectTransform.DOScale(Vector3.one, 0.1f);
                 m_NowSelect = -2;
                 m_BeforeSelect = -1;
@@ -214,7 +220,7 @@ namespace BRAVOLIO
                 m_BeforeSelect = m_NowSelect;
                 m_NowSelect = Missionindex;
 
-                m_Mission[m_BeforeSelect].rectTransform.DOPause();
+                m_Mission[m_BeforeSelect].rectTransform.DOKill();
                 m_Mission[m_BeforeSelect].rectTransform.DOScale(Vector3.one, 0.1f);
 
                 m_Mission[Missionindex].rectTransform.DOScale(MScale, 0.5f).SetEase(Ease.OutQuad).SetLoops(-1, LoopType.Yoyo);
@@ -497,7 +503,7 @@ namespace BRAVOLIO
             m_MissionSelectGo.SetActive(false);
             for (int i = 0; i < m_Mission.Length; i++)
             {
-                m_Mission[i].rectTransform.DOPause();
+                m_Mission[i].rectTransform.DOKill();
                 m_Mission[i].rectTransform.DOScale(Vector3.one, 0.1f);
             }
             m_BeforeSelect = -1;

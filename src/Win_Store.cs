@@ -149,6 +149,7 @@ namespace BRAVOLIO
             if (GameDataManager.Gold < 1000)
             {
                 m_InfiniteGold.enabled = false;
+                m_Gold.enabled = true;
                 m_Gold.text = GameDataManager.Gold.ToString();
             }
             else

@@ -92,5 +92,15 @@ namespace BRAVOLIO.Tests
             Assert.True(Collect.UnLockPop.activeSelf && Collect.m_Collect[0].activeSelf);
             Assert.Equal("Smashed radio", Collect.UnLockText.text);
         }
+
+        [Fact]
+        public void FailShownByItsPictureNameCollectButtonShowsThatEnding()
+        {
+            StartLevel(1);
+            Window_Result.Fail("Collect_5");
+            Tap("Window_Result", "Btn_Collect");
+            Assert.True(Collect.UnLockPop.activeSelf && Collect.m_Collect[5].activeSelf);
+            Assert.Equal(LanguageManager.Instance.GetText("3005"), Collect.UnLockText.text);
+        }
     }
 }

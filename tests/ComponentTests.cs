@@ -135,6 +135,26 @@ namespace BRAVOLIO.Tests
         }
 
         [Fact]
+        public void AnimationStepsEachCallBackWhenTheyEnd()
+        {
+            string called = "";
+            OperationAnimaion anim = Place<OperationAnimaion>("Box", a =>
+            {
+                RectTransform lid = a.m_CanvasGroupShow[0].GetComponent<RectTransform>();
+                a.m_AnimInfos = new[]
+                {
+                    new AnimationInfo { m_AnimType = AnimType.Move, m_Trans = lid, m_Delay = 1, m_CallBack = () => called += "0" },
+                    new AnimationInfo { m_AnimType = AnimType.Rotate, m_Trans = lid, m_Time = 0.5f, m_CallBack = () => called += "1" }
+                };
+            });
+            anim.OnPointerClick(Pointer());
+            Step(0.6f);
+            Assert.Equal("1", called);
+            Step(1.5f);
+            Assert.Equal("10", called);
+        }
+
+        [Fact]
         public void TappingASoundObjectPlaysItsSound()
         {
             ComponentSound sound = Place<ComponentSound>("Bell", s => s.m_SoundName = "effect_Dance");

@@ -49,6 +49,21 @@ namespace BRAVOLIO.Tests
         }
 
         [Fact]
+        public void ANewChatLineOnTheSameTextStopsTheOneStillTyping()
+        {
+            MissionBase level = StartLevel(0);
+            RectTransform[] bubbles = { new GameObject("Bubble").AddComponent<RectTransform>() };
+            Text[] texts = { new GameObject("Line").AddComponent<Text>() };
+            bool done = false;
+            level.StartChat(bubbles, texts, new[] { 0 }, new[] { "90" }, () => { });
+            Step(0.5f);
+            level.StartChat(bubbles, texts, new[] { 0 }, new[] { "91" }, () => done = true);
+            StepUntil(() => done);
+            Step(2);
+            Assert.Equal("Yes", texts[0].text);
+        }
+
+        [Fact]
         public void LevelOneWalksThroughItsGuide()
         {
             StartLevel(0);

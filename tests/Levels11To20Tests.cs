@@ -111,6 +111,15 @@ namespace BRAVOLIO.Tests
         }
 
         [Fact]
+        public void Level13ScissorsOnTheWireFenceLoses()
+        {
+            Level<Mission19>(12);
+            Give("M18JianDao");
+            Use("M18JianDao", "Btn_Wire");
+            AssertLost(58);
+        }
+
+        [Fact]
         public void Level14ValvesClosedAndBoyDousedThenRadioWins()
         {
             Mission24 level = Level<Mission24>(13);
@@ -163,6 +172,15 @@ namespace BRAVOLIO.Tests
             Level<Mission29>(14);
             TapLevel("Btn_Light");
             AssertLost(26);
+        }
+
+        [Fact]
+        public void Level15RedPillForTheBigMomLoses()
+        {
+            Level<Mission29>(14);
+            Give("M15HongYaoWan");
+            Use("M15HongYaoWan", "Btn_BigMom");
+            AssertLost(56);
         }
 
         [Fact]
@@ -301,6 +319,21 @@ namespace BRAVOLIO.Tests
             TapLevel("Btn_Bags");
             Use("M13ShouJi", "Btn_BigMom");
             AssertLost(39);
+        }
+
+        [Fact]
+        public void Level20PeelDroppedAfterTheMedalStillLoses()
+        {
+            Level<Mission13>(19);
+            TapLevel("Btn_Bags");
+            TapLevel("Btn_Bags");
+            TapLevel("Btn_Bags");
+            Use("M13XiangJiao", "Btn_BigMom");
+            Use("M13JiangPai", "Btn_Boy");
+            Step();
+            Ready();
+            Use("M13XIangJiaoPi", "Btn_Ground");
+            AssertLost(40);
         }
     }
 }

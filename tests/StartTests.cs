@@ -85,6 +85,11 @@ namespace BRAVOLIO.Tests
             Tap("Window_Start", "Btn_Start");
             Tap("Window_Start", "Btn_CloseSelect");
             Assert.False(Start.m_MissionSelectGo.activeSelf);
+            Step(1.1f);
+            Tap("Window_Start", "Btn_Start");
+            Step();
+            Assert.True(Start.m_MissionSelectGo.activeSelf);
+            Assert.False(IsOpen(WindowName.Window_Bag));
         }
 
         [Fact]

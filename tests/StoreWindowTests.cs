@@ -50,6 +50,7 @@ namespace BRAVOLIO.Tests
             Assert.Contains("OpenURL " + AppConst.LikeUrl, Log);
             Log.Clear();
             Tap("Window_Store", "Btn_Evaluate");
+            Assert.Equal("Do you like this game? Please rate us!", Window<Window_CW>(WindowName.Window_CW).m_CWContent.text);
             Tap("Window_CW", "Btn_CWYes");
             Assert.Contains("OpenURL " + AppConst.LikeUrl, Log);
         }

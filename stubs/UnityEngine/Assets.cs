@@ -94,11 +94,6 @@ namespace UnityEngine
             return request;
         }
 
-        public Object mainAsset
-        {
-            get { return !m_IsFolder && name == Path.GetFileName(Path.GetDirectoryName(m_Path)) ? new AssetBundleManifest { name = name } : null; }
-        }
-
         public T LoadAsset<T>(string name) where T : Object { return (T)LoadAsset(name, typeof(T)); }
 
         public Object LoadAsset(string name, Type type)

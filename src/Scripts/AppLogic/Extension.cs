@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Collections.Generic;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
@@ -14,6 +15,11 @@ namespace BRAVOLIO
         /// 淡入淡出的时间
         /// </summary>
         private const float FadeTime = 0.5f;
+
+        /// <summary>
+        /// 每个文字正在进行的逐字显示
+        /// </summary>
+        private static readonly Dictionary<Text, Coroutine> s_ChatTexts = new Dictionary<Text, Coroutine>();
 
         /// <summary>
         /// 立即显示
@@ -69,11 +75,16 @@ namespace BRAVOLIO
         }
 
         /// <summary>
-        /// 对话文字在time秒内逐字显示
+        /// 对话文字在time秒内逐字显示（先停止该文字上一句的逐字显示）
         /// </summary>
         public static void SetChatText(this Text text, string content, float time)
         {
-            CoroutineManager.Instance.StartCoroutine(ChatText(text, content, time));
+            Coroutine running;
+            if (s_ChatTexts.TryGetValue(text, out running))
+            {
+                CoroutineManager.Instance.StopCoroutine(running);
+            }
+            s_ChatTexts[text] = CoroutineManager.Instance.StartCoroutine(ChatText(text, content, time));
         }
 
         private static IEnumerator ChatText(Text text, string content, float time)

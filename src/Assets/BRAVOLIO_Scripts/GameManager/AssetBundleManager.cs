@@ -38,7 +38,9 @@ namespace BRAVOLIO
                 case RuntimePlatform.Android: return "Android";
                 case RuntimePlatform.IPhonePlayer: return "iOS";
                 case RuntimePlatform.WebGLPlayer: return "WebGL";
+                case RuntimePlatform.WindowsEditor:
                 case RuntimePlatform.WindowsPlayer: return "Windows";
+                case RuntimePlatform.OSXEditor:
                 case RuntimePlatform.OSXPlayer: return "OSX";
                 default: return null;
             }
@@ -58,7 +60,7 @@ namespace BRAVOLIO
         {
             m_LoadingAssetPath = Path.Combine(Application.streamingAssetsPath, AssetBundlesFodlerName);
             m_LoadingAssetPath = Path.Combine(m_LoadingAssetPath, GetPlatformName()) + "/";
-            m_AssetBundleManifest = AssetBundle.LoadFromFile(m_LoadingAssetPath + GetPlatformName()).mainAsset as AssetBundleManifest;
+            m_AssetBundleManifest = AssetBundle.LoadFromFile(m_LoadingAssetPath + GetPlatformName()).LoadAsset<AssetBundleManifest>("AssetBundleManifest");
         }
 
         public AssetBundleCreateRequest LoadAssetBundleAsync(AssetBundleNames assetBundleName)

@@ -55,6 +55,7 @@ namespace BRAVOLIO
                 }
 
             }
+            request.Dispose();
         }
     }
 }

@@ -302,6 +302,7 @@ namespace BRAVOLIO
         {
             nowIndex = nowMisAreadyBuyTipIDs.Count - 1;
             ShowImage(nowIndex);
+            SetPageNumber(nowIndex);
             Color c = m_MaskImage.color;
             c.a = 0.3921569f;
             m_MaskImage.color = c;

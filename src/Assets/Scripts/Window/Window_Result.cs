@@ -263,6 +263,7 @@ namespace BRAVOLIO
             string[] CollectName = CollectInfo.Split('_');
             string _IndexName = CollectName[1];
             ClickFailIndex = Int32.Parse(_IndexName);
+            ClickFail = ClickFailIndex;
             m_FailAnim[0].GetComponent<Image>().sprite = AssetBundleManager.Instance.LoadAsset<Sprite>(AssetBundleNames.gcwtextures, CollectInfo);
             if (!GameDataManager.GetSetttingData("Collect" + ClickFailIndex, false))
             {

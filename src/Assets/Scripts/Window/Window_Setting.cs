@@ -61,7 +61,7 @@ namespace BRAVOLIO
                     break;
             }
             LanguageManager.Instance.GetLanguageInfo();
-            m_LanguageText.text = LanguageManager.Instance.GetText("100");
+            m_LanguageText.text = LanguageManager.Instance.GetText("10000");
         }
 	}
 }

@@ -17,7 +17,7 @@ namespace BRAVOLIO
       {
          base.Init(itemName);
          //每次旋转角度
-         m_Power = (360 / m_MaxKey) * m_Sign;
+         m_Power = (360f / m_MaxKey) * m_Sign;
          m_Trans = new RectTransform[m_Triggers.Length];
          if (m_MyKey == null || m_MyKey.Length <= 0)
          {

@@ -166,6 +166,18 @@ namespace BRAVOLIO
 
                 AddStartCollect(13, 1);
             }
+            else if (operationName == "BeBeingHit")
+            {
+                SoundManager.Instance.PlayEffect(SoundName.effect_BigmomPain);
+                BigMom.SetActive(false);
+                BigMomBeHit.SetActive(true);
+                DelayStart(2, () =>
+                {
+                    Window_Result.Fail(58);
+                });
+
+                AddStartCollect(13, 2);
+            }
         }
 
         public override void Succ()

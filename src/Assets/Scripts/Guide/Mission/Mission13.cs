@@ -86,6 +86,10 @@ namespace BRAVOLIO
                 BananaPeel.SetActive(true);
                 ScreenTouch(true);
                 Failindex = 1;
+                if (waitTime == 0)//打赏后飞车已停，直接结算
+                {
+                    RideMotorcycle();
+                }
             }
         }
         public void Btn_Bags()
@@ -168,12 +172,20 @@ namespace BRAVOLIO
                 BananaPeel.SetActive(true);
                 ScreenTouch(true);
                 Failindex = 1;
+                if (waitTime == 0)//打赏后飞车已停，直接结算
+                {
+                    RideMotorcycle();
+                }
             }
             else if (Bag.IsSelect("M13ShouJi"))//手机
             {
                 Bag.UseItem(true);
                 ScreenTouch(true);
                 Failindex = 2;
+                if (waitTime == 0)//打赏后飞车已停，直接结算
+                {
+                    RideMotorcycle();
+                }
             }
             else if (Bag.IsSelect("M13JiangPai"))//奖牌
             {

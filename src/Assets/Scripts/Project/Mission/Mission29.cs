@@ -14,6 +14,7 @@ namespace BRAVOLIO
         public Image BigMom;
         public Person BigMomRun;
         public Person BigMomBeAttack;
+        public Person BigMomBadStomach;
         public Image Mask;
         public Image[] BigMomElectricity;
         public Image Light;
@@ -232,6 +233,18 @@ namespace BRAVOLIO
                     Window_Result.Fail(26);
                 });
                 AddStartCollect(15, 2);
+            }
+            else if (operationName == "BadStomach")
+            {
+                BigMom.SetActive(false);
+                BigMomBadStomach.SetActive(true);
+                SoundManager.Instance.PlayEffect(SoundName.effect_BigmomPain);
+                BigMomBadStomach.DoRun(new Vector2(450, -14), 0.5f);
+                DelayStart(1.5f, () =>
+                {
+                    Window_Result.Fail(56);
+                });
+                AddStartCollect(15, 3);
             }
         }
 

@@ -344,6 +344,7 @@ namespace BRAVOLIO
             for (int i = 0; i < m_ItemList.Count; i++)
             {
                 m_ItemList[i].Clear();
+                m_ItemPool.Push(m_ItemList[i]);
             }
             m_ItemList.Clear();
         }

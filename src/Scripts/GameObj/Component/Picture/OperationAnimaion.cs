@@ -31,7 +31,6 @@ namespace BRAVOLIO
         protected Sequence m_Tweener;
         public CanvasGroup[] m_CanvasGroupShow;
         public CanvasGroup[] m_CanvasGroupHide;
-        private int index;
         private void Start()
         {
             GenerateSequence();
@@ -48,17 +47,17 @@ namespace BRAVOLIO
             m_Tweener = DOTween.Sequence().SetAutoKill(false).Pause();
             for (int i = 0; i < m_AnimInfos.Length; i++)
             {
+                int step = i;//每一步完成时回调它自己的
                 switch (m_AnimInfos[i].m_AnimType)
                 {
                     case AnimType.Move:
                         m_Tweener.Insert(m_AnimInfos[i].m_Delay, m_AnimInfos[i].m_Trans.DOAnchorPos(m_AnimInfos[i].m_Value, m_AnimInfos[i].m_Time).OnComplete(
                             () =>
                             {
-                                if (m_AnimInfos[index].m_CallBack != null)
+                                if (m_AnimInfos[step].m_CallBack != null)
                                 {
-                                    m_AnimInfos[index].m_CallBack();
+                                    m_AnimInfos[step].m_CallBack();
                                 }
-                                index += 1;
                                 Debug.Log("Tweener Move OnComplete");
                             }
                         ));
@@ -68,11 +67,10 @@ namespace BRAVOLIO
                         m_Tweener.Insert(m_AnimInfos[i].m_Delay, m_AnimInfos[i].m_Trans.DOPunchRotation(m_AnimInfos[i].m_Value, m_AnimInfos[i].m_Time, m_AnimInfos[i].m_Vibrato, 1).OnComplete(
                             () =>
                             {
-                                if (m_AnimInfos[index].m_CallBack != null)
+                                if (m_AnimInfos[step].m_CallBack != null)
                                 {
-                                    m_AnimInfos[index].m_CallBack();
+                                    m_AnimInfos[step].m_CallBack();
                                 }
-                                index += 1;
                                 Debug.Log("Tweener PunchRotate OnComplete");
                             }
                         ));
@@ -82,11 +80,10 @@ namespace BRAVOLIO
                         m_Tweener.Insert(m_AnimInfos[i].m_Delay, m_AnimInfos[i].m_Trans.DORotate(m_AnimInfos[i].m_Value, m_AnimInfos[i].m_Time).OnComplete(
                             () =>
                             {
-                                if (m_AnimInfos[index].m_CallBack != null)
+                                if (m_AnimInfos[step].m_CallBack != null)
                                 {
-                                    m_AnimInfos[index].m_CallBack();
+                                    m_AnimInfos[step].m_CallBack();
                                 }
-                                index += 1;
                                 Debug.Log("Tweener Rotate OnComplete");
                             }
                         ));
@@ -96,11 +93,10 @@ namespace BRAVOLIO
                         m_Tweener.Insert(m_AnimInfos[i].m_Delay, m_AnimInfos[i].m_Trans.DOLocalJump(m_AnimInfos[i].m_Value, 50, 1, m_AnimInfos[i].m_Time).OnComplete(
                             () =>
                             {
-                                if (m_AnimInfos[index].m_CallBack != null)
+                                if (m_AnimInfos[step].m_CallBack != null)
                                 {
-                                    m_AnimInfos[index].m_CallBack();
+                                    m_AnimInfos[step].m_CallBack();
                                 }
-                                index += 1;
                                 Debug.Log("Tweener Jump OnComplete");
                             }
                         ));
@@ -110,11 +106,10 @@ namespace BRAVOLIO
                         m_Tweener.Insert(m_AnimInfos[i].m_Delay, m_AnimInfos[i].m_Image.DOFade(m_AnimInfos[i].m_Value.z, m_AnimInfos[i].m_Time).OnComplete(
                             () =>
                             {
-                                if (m_AnimInfos[index].m_CallBack != null)
+                                if (m_AnimInfos[step].m_CallBack != null)
                                 {
-                                    m_AnimInfos[index].m_CallBack();
+                                    m_AnimInfos[step].m_CallBack();
                                 }
-                                index += 1;
                                 Debug.Log("Tweener Fade OnComplete");
                             }
                         ));

@@ -121,7 +121,7 @@ namespace BRAVOLIO
                 {
                     if (isSucc)
                     {
-                        GameDataManager.Gold += 1;
+                        GameDataManager.Gold += AppConst.AdReward;
                         WindowManager.Instance.OpenWindow<Window_Store>(WindowName.Window_Store).RefreshGoldCount();
                         Debug.Log("视频观看成功");
                     }
@@ -171,6 +171,7 @@ namespace BRAVOLIO
         public void ShowAppraiseConfirm()
         {
             m_CWTitleText.text = string.Empty;
+            m_CWContent.text = LanguageManager.Instance.GetText("1970");
             OpenCWYesNo();
             m_YesCallback = () =>
             {
