@@ -171,15 +171,7 @@ namespace BRAVOLIO
 
         public void Btn_CloseSelect()
         {
-            SoundManager.Instance.PlayEffect(SoundName.common_button);
-            m_MissionSelectGo.SetActive(false);
-            for (int i = 0; i < m_Mission.Length; i++)
-            {
-                m_Mission[i].rectTransform.DOKill();
-                m_Mission[i].rectTransform.DOScale(Vector3.one, 0.1f);
-            }
-            m_BeforeSelect = -1;
-            m_NowSelect = -2;
+            Btn_Back();
         }
 
         public void Btn_MissionSelect(int Missionindex)
