@@ -105,28 +105,28 @@ namespace BRAVOLIO
 
                 Window_Start WSta = WindowManager.Instance.GetWindow<Window_Start>(WindowName.Window_Start);
 
-                if (WSta != null && WSta.gameObject.activeInHierarchy == true)
+                if (WSta != null && WSta.gameObject.activeInHierarchy)
                 {
                     return;
                 }
 
                 Window_Result WREs = WindowManager.Instance.GetWindow<Window_Result>(WindowName.Window_Result);
 
-                if (WREs != null && WREs.gameObject.activeInHierarchy == true)
+                if (WREs != null && WREs.gameObject.activeInHierarchy)
                 {
                     return;
                 }
 
                 Window_Pause pauseSta = WindowManager.Instance.GetWindow<Window_Pause>(WindowName.Window_Pause);
 
-                if (pauseSta != null && pauseSta.gameObject.activeInHierarchy == true)
+                if (pauseSta != null && pauseSta.gameObject.activeInHierarchy)
                 {
                     return;
                 }
 
                 Window_AlreadyBuyTip alrBuy = WindowManager.Instance.GetWindow<Window_AlreadyBuyTip>(WindowName.Window_AlreadyBuyTip);
 
-                if (alrBuy != null && alrBuy.gameObject.activeInHierarchy == true)
+                if (alrBuy != null && alrBuy.gameObject.activeInHierarchy)
                 {
                     return;
                 }
@@ -147,7 +147,7 @@ namespace BRAVOLIO
             {
                 Window_Start WSta = WindowManager.Instance.GetWindow<Window_Start>(WindowName.Window_Start);
 
-                if (WSta != null && WSta.gameObject.activeInHierarchy == true)
+                if (WSta != null && WSta.gameObject.activeInHierarchy)
                 {
                     return;
                 }
@@ -155,21 +155,21 @@ namespace BRAVOLIO
 
                 Window_Result WREs = WindowManager.Instance.GetWindow<Window_Result>(WindowName.Window_Result);
 
-                if (WREs != null && WREs.gameObject.activeInHierarchy == true)
+                if (WREs != null && WREs.gameObject.activeInHierarchy)
                 {
                     return;
                 }
 
                 Window_Pause pauseSta = WindowManager.Instance.GetWindow<Window_Pause>(WindowName.Window_Pause);
 
-                if (pauseSta != null && pauseSta.gameObject.activeInHierarchy == true)
+                if (pauseSta != null && pauseSta.gameObject.activeInHierarchy)
                 {
                     return;
                 }
 
                 Window_AlreadyBuyTip alrBuy = WindowManager.Instance.GetWindow<Window_AlreadyBuyTip>(WindowName.Window_AlreadyBuyTip);
 
-                if (alrBuy != null && alrBuy.gameObject.activeInHierarchy == true)
+                if (alrBuy != null && alrBuy.gameObject.activeInHierarchy)
                 {
                     return;
                 }

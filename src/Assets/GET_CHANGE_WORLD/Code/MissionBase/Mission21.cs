@@ -84,7 +84,7 @@ namespace BRAVOLIO
 
         public void Btn_Rideo()
         {
-            if (GameDataManager.GetOperation("BoyAway") == true)
+            if (GameDataManager.GetOperation("BoyAway"))
             {
                 Succ();
             }
@@ -96,12 +96,12 @@ namespace BRAVOLIO
 
         public void Btn_BigMom()
         {
-            if (Bag.IsSelect("M21VR") == true)
+            if (Bag.IsSelect("M21VR"))
             {
                 Bag.UseItem(true);
                 DoFail("BigMomFailVR");
             }
-            else if (Bag.IsSelect("M21WuRenJI") == true)
+            else if (Bag.IsSelect("M21WuRenJI"))
             {
                 Bag.UseItem(true);
                 DoFail("BigMomBoyPK");
@@ -115,7 +115,7 @@ namespace BRAVOLIO
 
         public void Btn_Bag()
         {
-            if (Bag.IsSelect("M21WuRenJI") == true)
+            if (Bag.IsSelect("M21WuRenJI"))
             {
                 SoundManager.Instance.PlayEffect(SoundName.effect_Plane);
                 Bag.UseItem(true);
@@ -140,9 +140,9 @@ namespace BRAVOLIO
 
         public void Btn_Vendors()
         {
-            if (GameDataManager.GetOperation("VendorAway") == true)
+            if (GameDataManager.GetOperation("VendorAway"))
             {
-                if (GameDataManager.GetOperation("BoyAway") == false)
+                if (!GameDataManager.GetOperation("BoyAway"))
                 {
                     StartCoroutine("Anim");
                 }
@@ -150,7 +150,7 @@ namespace BRAVOLIO
             else
             {
                 SoundManager.Instance.PlayEffect(SoundName.effect_商人);
-                if (Bag.IsSelect("M21XiangJiao") == true)
+                if (Bag.IsSelect("M21XiangJiao"))
                 {
                     Bag.UseItem(true);
                     ScreenTouch(true);
