@@ -103,23 +103,23 @@ namespace BRAVOLIO
             if (value)
             {
 
-                Window_Start WSta = WindowManager.Instance.GetWindow<Window_Start>(WindowName.Window_Start);
+                Window_Start startWindow = WindowManager.Instance.GetWindow<Window_Start>(WindowName.Window_Start);
 
-                if (WSta != null && WSta.gameObject.activeInHierarchy)
+                if (startWindow != null && startWindow.gameObject.activeInHierarchy)
                 {
                     return;
                 }
 
-                Window_Result WREs = WindowManager.Instance.GetWindow<Window_Result>(WindowName.Window_Result);
+                Window_Result resultWindow = WindowManager.Instance.GetWindow<Window_Result>(WindowName.Window_Result);
 
-                if (WREs != null && WREs.gameObject.activeInHierarchy)
+                if (resultWindow != null && resultWindow.gameObject.activeInHierarchy)
                 {
                     return;
                 }
 
-                Window_Pause pauseSta = WindowManager.Instance.GetWindow<Window_Pause>(WindowName.Window_Pause);
+                Window_Pause pauseWindow = WindowManager.Instance.GetWindow<Window_Pause>(WindowName.Window_Pause);
 
-                if (pauseSta != null && pauseSta.gameObject.activeInHierarchy)
+                if (pauseWindow != null && pauseWindow.gameObject.activeInHierarchy)
                 {
                     return;
                 }
@@ -145,24 +145,24 @@ namespace BRAVOLIO
             }
             else
             {
-                Window_Start WSta = WindowManager.Instance.GetWindow<Window_Start>(WindowName.Window_Start);
+                Window_Start startWindow = WindowManager.Instance.GetWindow<Window_Start>(WindowName.Window_Start);
 
-                if (WSta != null && WSta.gameObject.activeInHierarchy)
+                if (startWindow != null && startWindow.gameObject.activeInHierarchy)
                 {
                     return;
                 }
 
 
-                Window_Result WREs = WindowManager.Instance.GetWindow<Window_Result>(WindowName.Window_Result);
+                Window_Result resultWindow = WindowManager.Instance.GetWindow<Window_Result>(WindowName.Window_Result);
 
-                if (WREs != null && WREs.gameObject.activeInHierarchy)
+                if (resultWindow != null && resultWindow.gameObject.activeInHierarchy)
                 {
                     return;
                 }
 
-                Window_Pause pauseSta = WindowManager.Instance.GetWindow<Window_Pause>(WindowName.Window_Pause);
+                Window_Pause pauseWindow = WindowManager.Instance.GetWindow<Window_Pause>(WindowName.Window_Pause);
 
-                if (pauseSta != null && pauseSta.gameObject.activeInHierarchy)
+                if (pauseWindow != null && pauseWindow.gameObject.activeInHierarchy)
                 {
                     return;
                 }
