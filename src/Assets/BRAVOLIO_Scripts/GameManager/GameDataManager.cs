@@ -75,9 +75,9 @@ namespace BRAVOLIO
 
             public BagInfo GetBagInfoByID(string id)
             {
-                BagInfo _bag; ;
-                m_Dic.TryGetValue(id, out _bag);
-                return _bag;
+                BagInfo info;
+                m_Dic.TryGetValue(id, out info);
+                return info;
             }
         }
 
@@ -117,15 +117,15 @@ namespace BRAVOLIO
         /// <summary>
         /// 游戏暂停
         /// </summary>
-        /// <param name="isPause"></param>
-        public static void GamePause(int isPause)
+        /// <param name="timeScale"></param>
+        public static void GamePause(int timeScale)
         {
-            Time.timeScale = isPause;
+            Time.timeScale = timeScale;
         }
 
-        public static void GamePause(int isPause, bool isSound = true)
+        public static void GamePause(int timeScale, bool isSound = true)
         {
-            Time.timeScale = isPause;
+            Time.timeScale = timeScale;
             IsOpenSound = isSound;
         }
 
@@ -151,16 +151,16 @@ namespace BRAVOLIO
 
         #region 操作记录
 
-        public static bool GetOperation(string m_key)
+        public static bool GetOperation(string key)
         {
-            bool boo = false;
-            m_OperationDic.TryGetValue(m_key, out boo);
-            return boo;
+            bool isSet = false;
+            m_OperationDic.TryGetValue(key, out isSet);
+            return isSet;
         }
 
-        public static void SetOperation(string m_key)
+        public static void SetOperation(string key)
         {
-            m_OperationDic[m_key] = true;
+            m_OperationDic[key] = true;
         }
 
         public static void ClearOperation()
@@ -254,24 +254,24 @@ namespace BRAVOLIO
 
         public static void InitCollectData()
         {
-            Serialization<string, string> e = null;
+            Serialization<string, string> saved = null;
             try
             {
-                e = JsonUtility.FromJson<Serialization<string, string>>(FileManager.ReadFile("Collect"));
+                saved = JsonUtility.FromJson<Serialization<string, string>>(FileManager.ReadFile("Collect"));
             }
             catch (System.Exception ex)
             {
                 Debug.LogError("设置存档损坏！" + ex);
                 UIRoot.Instance.ShowFloatingText("设置存档损坏！");
             }
-            if (e == null)
+            if (saved == null)
             {
                 m_CollectDic = new Dictionary<string, string>();
                 Debug.Log("null");
             }
             else
             {
-                m_CollectDic = e.ToDictionary();
+                m_CollectDic = saved.ToDictionary();
             }
         }
 
@@ -348,9 +348,9 @@ namespace BRAVOLIO
         //根据任务增加收藏数量
         public static void IsAddCollect(string Key)
         {
-            int i = int.Parse(GetCollectData(Key, "1"));
-            i++;
-            string str = i.ToString();
+            int count = int.Parse(GetCollectData(Key, "1"));
+            count++;
+            string str = count.ToString();
             SaveCollect(Key, str);
         }
         #endregion
