@@ -34,9 +34,9 @@ namespace BRAVOLIO
             {
 
                 byte[] decbuff = Convert.FromBase64String(request.text);//对服务器返回结果进行Base64解码
-                string decoder = Encoding.UTF8.GetString(decbuff);//返回对应字符编码的string
-                Debug.Log(string.Format("Receive:{0}", decoder));
-                T tResult = JsonUtility.FromJson<T>(decoder);
+                string json = Encoding.UTF8.GetString(decbuff);//返回对应字符编码的string
+                Debug.Log(string.Format("Receive:{0}", json));
+                T tResult = JsonUtility.FromJson<T>(json);
                 if (finishCallBack != null)
                 {
                     finishCallBack(tResult);

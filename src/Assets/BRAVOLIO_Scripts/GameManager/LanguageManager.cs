@@ -39,36 +39,36 @@ namespace BRAVOLIO
         {
             m_TextDic.Clear();
             TextAsset ta = AssetBundleManager.Instance.LoadAsset<TextAsset>(AssetBundleNames.gcwgamedatas, "LanguageText");
-            LanguageData Language = JsonUtility.FromJson<LanguageData>(ta.text);
-            for (int i = 0; i < Language.languageText.Length; i++)
+            LanguageData languageData = JsonUtility.FromJson<LanguageData>(ta.text);
+            for (int i = 0; i < languageData.languageText.Length; i++)
             {
                 string str = string.Empty;
                 switch (GameDataManager.Language)
                 {
                     case (int)Languages.Simple:
                         {
-                            str = Language.languageText[i].Ch;
+                            str = languageData.languageText[i].Ch;
                         }
                         break;
                     case (int)Languages.English:
                         {
-                            str = Language.languageText[i].En;
+                            str = languageData.languageText[i].En;
                         }
                         break;
                     case (int)Languages.Japenese:
                         {
-                            str = Language.languageText[i].Ja;
+                            str = languageData.languageText[i].Ja;
                         }
                         break;
                     default:
                         {
-                            str = Language.languageText[i].En;
+                            str = languageData.languageText[i].En;
                         }
                         break;
                 }
                 TextsData data = new TextsData();
                 data.text = str;
-                m_TextDic[Language.languageText[i].ID] = data;
+                m_TextDic[languageData.languageText[i].ID] = data;
             }
         }
 
