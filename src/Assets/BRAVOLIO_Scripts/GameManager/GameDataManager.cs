@@ -49,8 +49,7 @@ namespace BRAVOLIO
                     bag = JsonUtility.FromJson<BagData>(ta.text);
                     if (bag != null)
                     {
-                        string str = JsonUtility.ToJson(bag);
-                        FileManager.WriteFile("BagInfos", str);
+                        FileManager.WriteFile("BagInfos", JsonUtility.ToJson(bag));
                     }
                 }
             }
@@ -296,10 +295,10 @@ namespace BRAVOLIO
         //bool值
         public static bool GetCollectData(string Key, bool defaultValue = false)
         {
-            string boo;
-            if (m_CollectDic.TryGetValue(Key, out boo))
+            string value;
+            if (m_CollectDic.TryGetValue(Key, out value))
             {
-                return string.IsNullOrEmpty(boo) ? false : true;
+                return !string.IsNullOrEmpty(value);
             }
             return defaultValue;
         }
@@ -320,8 +319,7 @@ namespace BRAVOLIO
             {
                 m_CollectDic.Add(Key, Value);
             }
-            string b = JsonUtility.ToJson(new Serialization<string, string>(m_CollectDic));
-            FileManager.WriteFile("Collect", b);
+            FileManager.WriteFile("Collect", JsonUtility.ToJson(new Serialization<string, string>(m_CollectDic)));
         }
 
         /// <summary>
@@ -350,8 +348,7 @@ namespace BRAVOLIO
         {
             int count = int.Parse(GetCollectData(Key, "1"));
             count++;
-            string str = count.ToString();
-            SaveCollect(Key, str);
+            SaveCollect(Key, count.ToString());
         }
         #endregion
 
@@ -381,7 +378,7 @@ namespace BRAVOLIO
         {
             get
             {
-                return GetSetttingData("IsAppraise", "False") == "True" ? true : false;
+                return GetSetttingData("IsAppraise", "False") == "True";
             }
             set
             {
@@ -396,7 +393,7 @@ namespace BRAVOLIO
         {
             get
             {
-                return GetSetttingData("OpenSound", "True") == "True" ? true : false;
+                return GetSetttingData("OpenSound", "True") == "True";
             }
             set
             {
