@@ -25,12 +25,12 @@ namespace BRAVOLIO
                 for (int i = 0; i < m_Triggers.Length; i++)
                 {
                     m_Triggers[i].raycastTarget = false;
-                    int num = i;
-                    m_Triggers[num].DOColor(Color.black, 0.1f)
+                    int triggerIndex = i;
+                    m_Triggers[triggerIndex].DOColor(Color.black, 0.1f)
                         .SetLoops(4, LoopType.Yoyo)
                         .OnComplete(() =>
                         {
-                            m_Triggers[num].raycastTarget = true;
+                            m_Triggers[triggerIndex].raycastTarget = true;
                         });
                 }
             }

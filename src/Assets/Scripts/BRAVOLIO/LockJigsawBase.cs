@@ -40,8 +40,8 @@ namespace BRAVOLIO
       //拼图拖动结束时调用，当完全正确时会弹闪并且禁止拖动
       public void DragEnd(LockJigsawDragItem Item)
       {
-         Vector2 temp = m_DragItemTrans.anchoredPosition - Item.m_TargetPos;
-         if (Mathf.Abs(temp.x) <= m_Tolerance && Mathf.Abs(temp.y) <= m_Tolerance)
+         Vector2 offset = m_DragItemTrans.anchoredPosition - Item.m_TargetPos;
+         if (Mathf.Abs(offset.x) <= m_Tolerance && Mathf.Abs(offset.y) <= m_Tolerance)
          {
             Item.GetComponent<Image>().raycastTarget = false;
             //完全正确的话要无法拖动了。锁死在那

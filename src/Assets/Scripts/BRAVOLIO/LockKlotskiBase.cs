@@ -149,15 +149,15 @@ namespace BRAVOLIO
                     m_trans.anchoredPosition = m_regionPos;
                     return;
                 }
-                int near;
+                int gridCount;
                 //计算需要移动的网格数量
                 if (offset > 0)
-                    near = Mathf.CeilToInt(offset / m_GridSize);
+                    gridCount = Mathf.CeilToInt(offset / m_GridSize);
                 else
-                    near = Mathf.FloorToInt(offset / m_GridSize);
+                    gridCount = Mathf.FloorToInt(offset / m_GridSize);
 
                 //然后设置物体的绝对位置，注意一定要用原先保存的位置加，不然会越偏越离谱
-                m_regionPos.x += near * m_GridSize;
+                m_regionPos.x += gridCount * m_GridSize;
 
                 m_trans.anchoredPosition = m_regionPos;
                 //设置物体在检测矩阵中的位置
@@ -166,7 +166,7 @@ namespace BRAVOLIO
                     m_CheckBoard[Item.m_PosX + i, Item.m_PosY] = 0;
                 }
 
-                Item.m_PosX += near;
+                Item.m_PosX += gridCount;
 
                 for (int i = 0; i < Item.m_SizeX; i++)
                 {
@@ -181,22 +181,22 @@ namespace BRAVOLIO
                     m_trans.anchoredPosition = m_regionPos;
                     return;
                 }
-                int near;
+                int gridCount;
                 //和横向移动一样计算物体移动的网格
                 if (offset > 0)
-                    near = Mathf.CeilToInt(offset / m_GridSize);
+                    gridCount = Mathf.CeilToInt(offset / m_GridSize);
                 else
-                    near = Mathf.FloorToInt(offset / m_GridSize);
+                    gridCount = Mathf.FloorToInt(offset / m_GridSize);
 
                 //然后设置物体的位置
-                m_regionPos.y += near * m_GridSize;
+                m_regionPos.y += gridCount * m_GridSize;
                 m_trans.anchoredPosition = m_regionPos;
                 //计算物体在检测矩阵中的位置
                 for (int i = 0; i < Item.m_SizeY; i++)
                 {
                     m_CheckBoard[Item.m_PosX, Item.m_PosY + i] = 0;
                 }
-                Item.m_PosY -= near;
+                Item.m_PosY -= gridCount;
                 for (int i = 0; i < Item.m_SizeY; i++)
                 {
                     m_CheckBoard[Item.m_PosX, Item.m_PosY + i] = 1;

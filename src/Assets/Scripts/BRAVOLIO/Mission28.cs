@@ -75,7 +75,7 @@ namespace BRAVOLIO
 
         private bool                    IsRun;      //5个箭头转圈
         private float waitTime;    //用于骑摩托 计时
-        private int                     x;                          //当前动作序号
+        private int                     m_ActionIndex;              //当前动作序号
 
         void Start()
         {
@@ -165,7 +165,7 @@ namespace BRAVOLIO
             if (WhichPerson == 0)
             {
                 AnimImage = Person;
-                switch (m_Random[x])
+                switch (m_Random[m_ActionIndex])
                 {
                     case 0:
                         AnimSprites = PersonUp;
@@ -180,7 +180,7 @@ namespace BRAVOLIO
                         AnimSprites = PersonRight;
                         break;
                 }
-                x++;
+                m_ActionIndex++;
             }
             else
             {
@@ -191,7 +191,7 @@ namespace BRAVOLIO
                 }
 
                 AnimImage = m_Control;
-                switch (m_Click[x])
+                switch (m_Click[m_ActionIndex])
                 {
                     case 0:
                         AnimSprites = ControlUp;
@@ -206,7 +206,7 @@ namespace BRAVOLIO
                         AnimSprites = ControlRight;
                         break;
                 }
-                x++;
+                m_ActionIndex++;
             }
 
         }
@@ -216,7 +216,7 @@ namespace BRAVOLIO
             {
                 Person.sprite = PersonStand;
                 IsRun = false;//解开跳舞
-                x = 0;
+                m_ActionIndex = 0;
                 WhichPerson = 1;//换成控制
                 waitTime = 3;
                 DanceTime = 0.3f;
