@@ -18,7 +18,7 @@ namespace BRAVOLIO
         private LockKlotskiDragItem[] m_AllItems;       //所有的拖动物体
         private int[,] m_CheckBoard;        //检测矩阵 0表示该位置无占用，1表示占用
         private RectTransform m_trans;      //拖动物体的位置信息
-        private Vector2 m_regionPos;        //开始拖动前的拖动物体绝对位置
+        private Vector2 m_originPos;        //开始拖动前的拖动物体绝对位置
         
         private float minX;             // X轴方向上物体可移动最小位置
         private float maxX;             // X轴方向上物体可移动最大位置
@@ -64,7 +64,7 @@ namespace BRAVOLIO
         public void DragBegin(LockKlotskiDragItem Item)
         {
             m_trans = Item.GetComponent<RectTransform>();
-            m_regionPos = m_trans.anchoredPosition;
+            m_originPos = m_trans.anchoredPosition;
             if (Item.m_MoveType == 0)
             {
                 //横向移动
@@ -143,10 +143,10 @@ namespace BRAVOLIO
             if (Item.m_MoveType == 0)
             {
                 //横向移动
-                float offset = m_trans.anchoredPosition.x - m_regionPos.x;
+                float offset = m_trans.anchoredPosition.x - m_originPos.x;
                 if (Mathf.Abs(offset) < 10)
                 {
-                    m_trans.anchoredPosition = m_regionPos;
+                    m_trans.anchoredPosition = m_originPos;
                     return;
                 }
                 int gridCount;
@@ -157,9 +157,9 @@ namespace BRAVOLIO
                     gridCount = Mathf.FloorToInt(offset / m_GridSize);
 
                 //然后设置物体的绝对位置，注意一定要用原先保存的位置加，不然会越偏越离谱
-                m_regionPos.x += gridCount * m_GridSize;
+                m_originPos.x += gridCount * m_GridSize;
 
-                m_trans.anchoredPosition = m_regionPos;
+                m_trans.anchoredPosition = m_originPos;
                 //设置物体在检测矩阵中的位置
                 for (int i = 0; i < Item.m_SizeX; i++)
                 {
@@ -175,10 +175,10 @@ namespace BRAVOLIO
             }
             else if (Item.m_MoveType == 1)
             {
-                float offset = m_trans.anchoredPosition.y - m_regionPos.y;
+                float offset = m_trans.anchoredPosition.y - m_originPos.y;
                 if (Mathf.Abs(offset) < 10)
                 {
-                    m_trans.anchoredPosition = m_regionPos;
+                    m_trans.anchoredPosition = m_originPos;
                     return;
                 }
                 int gridCount;
@@ -189,8 +189,8 @@ namespace BRAVOLIO
                     gridCount = Mathf.FloorToInt(offset / m_GridSize);
 
                 //然后设置物体的位置
-                m_regionPos.y += gridCount * m_GridSize;
-                m_trans.anchoredPosition = m_regionPos;
+                m_originPos.y += gridCount * m_GridSize;
+                m_trans.anchoredPosition = m_originPos;
                 //计算物体在检测矩阵中的位置
                 for (int i = 0; i < Item.m_SizeY; i++)
                 {

@@ -10,14 +10,14 @@ namespace BRAVOLIO
       public int m_MaxKey;                //每个角度路径最大值
       public int[] m_Key;                 //存储正确位置的
       public int[] m_MyKey;               //存储当前所处角度路径
-      protected float m_Power;            //每次旋转多少度
+      protected float m_StepAngle;        //每次旋转多少度
       public int m_Sign = -1;
 
       public override void Init(string[] itemName)
       {
          base.Init(itemName);
          //每次旋转角度
-         m_Power = (360f / m_MaxKey) * m_Sign;
+         m_StepAngle = (360f / m_MaxKey) * m_Sign;
          m_Trans = new RectTransform[m_Triggers.Length];
          if (m_MyKey == null || m_MyKey.Length <= 0)
          {
@@ -26,7 +26,7 @@ namespace BRAVOLIO
          for (int i = 0; i < m_Triggers.Length; i++)
          {
             m_Trans[i] = m_Triggers[i].rectTransform;
-            m_Trans[i].Rotate(new Vector3(0, 0, m_Power * m_MyKey[i]));
+            m_Trans[i].Rotate(new Vector3(0, 0, m_StepAngle * m_MyKey[i]));
          }
       }
 
@@ -34,7 +34,7 @@ namespace BRAVOLIO
       {
          //计算当前的角度位置
          m_MyKey[index] = ++m_MyKey[index] % m_MaxKey;
-         m_Trans[index].DORotate(new Vector3(0,0,m_Power), 0.1f, RotateMode.LocalAxisAdd);
+         m_Trans[index].DORotate(new Vector3(0,0,m_StepAngle), 0.1f, RotateMode.LocalAxisAdd);
 
          for (int i = 0; i < m_MyKey.Length; i++)
          {
