@@ -20,7 +20,6 @@ namespace BRAVOLIO
         private void Guide01()
         {
 
-            Window_Bag window_Bag = WindowManager.Instance.GetWindow<Window_Bag>(WindowName.Window_Bag);
             UIRoot.Instance.m_Guide.InitClick(new Vector2(50, -15), 50, "Guide01", () =>
             {
                 Guide02();
