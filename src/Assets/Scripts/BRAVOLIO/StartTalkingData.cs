@@ -23,7 +23,7 @@ namespace BRAVOLIO
         private bool isTimer = false;
         private bool IsHaveNetWork;
         private bool IsStartTalking;
-        private float attackTimer;
+        private float nextCheckTime;
         private string Plaform;
         public void Init()
         {
@@ -35,7 +35,7 @@ namespace BRAVOLIO
             Debug.Log("   统计初始化   ");
             if (Application.internetReachability == NetworkReachability.NotReachable)
             {
-                attackTimer = 3;
+                nextCheckTime = 3;
                 isTimer = true;
                 // 没有网络
             }
@@ -49,15 +49,15 @@ namespace BRAVOLIO
 
         private void FixedUpdate()
         {
-            float second = attackTimer - Time.time;
+            float second = nextCheckTime - Time.time;
             if (second < 0)
             {
-                attackTimer = 0;
+                nextCheckTime = 0;
             }
-            if (attackTimer == 0 && isTimer)
+            if (nextCheckTime == 0 && isTimer)
             {
                 HaveNetWork();
-                attackTimer = Time.time + 3;
+                nextCheckTime = Time.time + 3;
             }
         }
 

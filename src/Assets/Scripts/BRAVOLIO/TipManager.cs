@@ -143,7 +143,7 @@ namespace BRAVOLIO
 
         public List<string> GetMissionAreadyBuyTips(int mission)
         {
-            List<string> tipsInfos = new List<string>();
+            List<string> tipIds = new List<string>();
             for (int i = 0; i < m_GameTips.Count; i++)
             {
                 string str = m_GameTips[i];
@@ -153,10 +153,10 @@ namespace BRAVOLIO
                 int.TryParse(_missionId, out missionId);
                 if (missionId == mission)
                 {
-                    tipsInfos.Add(str);
+                    tipIds.Add(str);
                 }
             }
-            return tipsInfos;
+            return tipIds;
         }
         public bool IsUnLock(string ID)
         {

@@ -204,10 +204,10 @@ namespace BRAVOLIO
                     int _index = -1;
                     for (int i = 0; i < nowMisAreadyBuyTipIDs.Count; i++)
                     {
-                        string temp = nowMisAreadyBuyTipIDs[i];
-                        if (!IsCheckOk(temp))
+                        string tipId = nowMisAreadyBuyTipIDs[i];
+                        if (!IsCheckOk(tipId))
                         {
-                            ShowImageById(temp);
+                            ShowImageById(tipId);
                             _index = i;
                             break;
                         }

@@ -137,8 +137,8 @@ namespace BRAVOLIO
         {
             base.Close();
             SoundManager.Instance.PlayEffect(SoundName.common_button);
-            var temopScript = WindowManager.Instance.GetWindow<Window_Result>(WindowName.Window_Result);
-            if (temopScript != null && temopScript.gameObject.activeInHierarchy== true && !GameDataManager.IsWhiteBag&& GameDataManager.m_Platform != GamePlatform.Oppo && GameDataManager.m_Platform != GamePlatform.Vivo)
+            var resultScript = WindowManager.Instance.GetWindow<Window_Result>(WindowName.Window_Result);
+            if (resultScript != null && resultScript.gameObject.activeInHierarchy== true && !GameDataManager.IsWhiteBag&& GameDataManager.m_Platform != GamePlatform.Oppo && GameDataManager.m_Platform != GamePlatform.Vivo)
             {
                 AdManager.Instance.ShowClueAd(false);
             }

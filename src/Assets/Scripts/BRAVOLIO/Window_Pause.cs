@@ -36,10 +36,10 @@ namespace BRAVOLIO
                 AdManager.Instance.HideClueAd();
                 AdManager.Instance.ShowBannerAd(false);
             }
-            var temopScript = WindowManager.Instance.GetWindow<Window_AlreadyBuyTip>(WindowName.Window_AlreadyBuyTip);
-            if (temopScript != null && temopScript.gameObject.activeInHierarchy == true)
+            var AlreadyBuyScript = WindowManager.Instance.GetWindow<Window_AlreadyBuyTip>(WindowName.Window_AlreadyBuyTip);
+            if (AlreadyBuyScript != null && AlreadyBuyScript.gameObject.activeInHierarchy == true)
             {
-                temopScript.Close();
+                AlreadyBuyScript.Close();
             }
             var BagScript = WindowManager.Instance.GetWindow<Window_Bag>(WindowName.Window_Bag);
             if (BagScript != null && BagScript.gameObject.activeInHierarchy == true)
