@@ -24,7 +24,7 @@ namespace BRAVOLIO
         private bool IsHaveNetWork;
         private bool IsStartTalking;
         private float nextCheckTime;
-        private string Plaform;
+        private string Platform;
         public void Init()
         {
             if (Instance == null)
@@ -89,38 +89,38 @@ namespace BRAVOLIO
         {
             if (GameDataManager.m_Platform == GamePlatform.TapTap)
             {
-                Plaform = "TapTap";
+                Platform = "TapTap";
             }
             else if (GameDataManager.m_Platform == GamePlatform.Google)
             {
-                Plaform = "Google";
+                Platform = "Google";
             }
             else if (GameDataManager.m_Platform == GamePlatform.MaoZhua)
             {
-                Plaform = "MaoZhua";
+                Platform = "MaoZhua";
             }
             else if (GameDataManager.m_Platform == GamePlatform.P233)
             {
-                Plaform = "233";
+                Platform = "233";
             }
             else if (GameDataManager.m_Platform == GamePlatform.P3839)
             {
-                Plaform = "3839";
+                Platform = "3839";
             }
             else if (GameDataManager.m_Platform == GamePlatform.P360GameHall)
             {
-                Plaform = "360GameHall";
+                Platform = "360GameHall";
             }
             else if (GameDataManager.m_Platform == GamePlatform.Oppo)
             {
-                Plaform = "Oppo";
+                Platform = "Oppo";
             }
             else if (GameDataManager.m_Platform == GamePlatform.Vivo)
             {
-                Plaform = "Vivo";
+                Platform = "Vivo";
             }
-            Debug.Log(" 渠道 " + Plaform);
-            TalkingDataGA.OnStart("YOUR_TALKINGDATA_APP_ID", Plaform);
+            Debug.Log(" 渠道 " + Platform);
+            TalkingDataGA.OnStart("YOUR_TALKINGDATA_APP_ID", Platform);
             SetAccount();
         }
 

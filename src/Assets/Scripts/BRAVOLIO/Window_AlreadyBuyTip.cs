@@ -79,7 +79,7 @@ namespace BRAVOLIO
             GameDataManager.GamePause(0);
             int missionId = (int)MissionManager.Instance.m_MissionNow.m_MissionName + 1;
             m_MissionId = missionId;
-            ShowTyep();
+            ShowType();
         }
 
         public override void Close()
@@ -100,7 +100,7 @@ namespace BRAVOLIO
         /// <summary>
         /// 是否是第一次打开, 文字提示还是 图文并茂
         /// </summary>
-        void ShowTyep()
+        void ShowType()
         {
             if (IsNowMissionAreadyBuyTip())
             {
@@ -127,7 +127,7 @@ namespace BRAVOLIO
             }
             else
             {
-                TipsInfo _tips = EnterFisrtTip();
+                TipsInfo _tips = EnterFirstTip();
                 if (_tips == null)
                 {
                     tipPanel.SetActive(false);
@@ -281,7 +281,7 @@ namespace BRAVOLIO
                     }
                 }
 
-                RefreshToalGold();
+                RefreshTotalGold();
 
             }
             else
@@ -504,7 +504,7 @@ namespace BRAVOLIO
         {
             TipManager.AddUnLockTip(ID);
         }
-        void RefreshToalGold()
+        void RefreshTotalGold()
         {
         }
 
@@ -525,7 +525,7 @@ namespace BRAVOLIO
         /// <summary>
         /// 进入后 没有拥有任何提示的情况下
         /// </summary>
-        TipsInfo EnterFisrtTip()
+        TipsInfo EnterFirstTip()
         {
             TipsInfo _t = null;
             List<TipsInfo> _tipInfos = TipManager.Instance.GetNowMissionAllTipsInfo(m_MissionId);
@@ -563,7 +563,7 @@ namespace BRAVOLIO
             if (GameDataManager.GetSetttingData("BuyAllTips", false)||GameDataManager.IsWhiteBag)
             {
                 UnlockAllTip();
-                ShowTyep();
+                ShowType();
             }
             else
             {
@@ -574,7 +574,7 @@ namespace BRAVOLIO
                         if (isSucceed)
                         {
                             UnlockAllTip();
-                            ShowTyep();
+                            ShowType();
 
                             Debug.Log("第一次看广告成功 " + isSucceed);
                             StartTalkingData.TalkingDataWatchAd("提示界面_文字提示_ ");
@@ -596,7 +596,7 @@ namespace BRAVOLIO
             {
                 SaveTipData(_tips.ID);
                 NowUnlockImage(_tips.ID);
-                ShowTyep();
+                ShowType();
             }
         }
 
