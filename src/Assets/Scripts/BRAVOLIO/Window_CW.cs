@@ -82,7 +82,7 @@ namespace BRAVOLIO
         public void ShowSkip(int Num, System.Action YesCallBack, System.Action CancelCallBack = null)
         {
             m_CWTitleText.text = string.Empty;
-            m_CWContent.text = LanguageManager.Instance.GetText((130).ToString()).Replace("[consume]",Num.ToString());
+            m_CWContent.text = LanguageManager.Instance.GetText("130").Replace("[consume]",Num.ToString());
             OpenCWYesNo();
             m_YesCallback = () => {
 
@@ -113,7 +113,7 @@ namespace BRAVOLIO
         public void ShowADConfirm()
         {
             m_CWTitleText.text = string.Empty;
-            m_CWContent.text = LanguageManager.Instance.GetText((105).ToString()).Replace("[num]", AppConst.AdReward.ToString());
+            m_CWContent.text = LanguageManager.Instance.GetText("105").Replace("[num]", AppConst.AdReward.ToString());
             OpenCWYesNo();
             m_YesCallback = () =>
             {
@@ -141,7 +141,7 @@ namespace BRAVOLIO
         public void WatchADSkip(System.Action YesSkip) 
         {
             m_CWTitleText.text = string.Empty;
-            m_CWContent.text = LanguageManager.Instance.GetText((162).ToString());
+            m_CWContent.text = LanguageManager.Instance.GetText("162");
             OpenCWYesNo();
             m_YesCallback = () => {
                 AdManager.Instance.ShowRewardAd((bool isSucc) =>
@@ -197,7 +197,7 @@ namespace BRAVOLIO
         public void PleaseLookTip() 
         {
             m_CWTitleText.text = string.Empty;
-            m_CWContent.text = LanguageManager.Instance.GetText(195.ToString());
+            m_CWContent.text = LanguageManager.Instance.GetText("195");
             OpenCWOk();
             m_YesCallback = () =>
             {
@@ -208,7 +208,7 @@ namespace BRAVOLIO
         public void MissionIsLock()
         {
             m_CWTitleText.text = string.Empty;
-            m_CWContent.text = LanguageManager.Instance.GetText(194.ToString());
+            m_CWContent.text = LanguageManager.Instance.GetText("194");
             OpenCWOk();
             m_YesCallback = () =>
             {
@@ -219,9 +219,9 @@ namespace BRAVOLIO
         public void ShowInterAdTip(System.Action YesCallBack)
         {
             m_CWTitleText.text = string.Empty;
-            m_CWContent.text = LanguageManager.Instance.GetText((188).ToString());
+            m_CWContent.text = LanguageManager.Instance.GetText("188");
             OpenCWOk();
-            m_CWOKText.text = LanguageManager.Instance.GetText((189).ToString());
+            m_CWOKText.text = LanguageManager.Instance.GetText("189");
             m_YesCallback = () =>
             {
                 YesCallBack?.Invoke();

@@ -291,9 +291,9 @@ namespace BRAVOLIO
 
         void SwitchLockPop(int CollectIndex)
         {
-            LockTipText.text = LanguageManager.Instance.GetText((177).ToString());
+            LockTipText.text = LanguageManager.Instance.GetText("177");
             LockText.text = LanguageManager.Instance.GetText((3000 + CollectIndex).ToString());
-            CanUnLockText.text = LanguageManager.Instance.GetText((171).ToString());
+            CanUnLockText.text = LanguageManager.Instance.GetText("171");
             CanUnLockNumber.text = LanguageManager.Instance.GetText((300 + CollectIndex).ToString());
             UnlockConditions.text = LanguageManager.Instance.GetText((200 + CollectIndex).ToString());
             WhichLook = CollectIndex;

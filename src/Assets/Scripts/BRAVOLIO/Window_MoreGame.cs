@@ -25,13 +25,13 @@ namespace BRAVOLIO
         public override void Open()
         {
             base.Open();
-            MoreGameText.text = LanguageManager.Instance.GetText((144).ToString());
-            OtherGameText[0].text = LanguageManager.Instance.GetText((183).ToString());
-            OtherGameText[1].text = LanguageManager.Instance.GetText((184).ToString());
-            OtherGameText[2].text = LanguageManager.Instance.GetText((185).ToString());
-            OtherGameText[3].text = LanguageManager.Instance.GetText((186).ToString());
-            OtherGameText[4].text = LanguageManager.Instance.GetText((187).ToString());
-            OtherGameText[5].text = LanguageManager.Instance.GetText((178).ToString());
+            MoreGameText.text = LanguageManager.Instance.GetText("144");
+            OtherGameText[0].text = LanguageManager.Instance.GetText("183");
+            OtherGameText[1].text = LanguageManager.Instance.GetText("184");
+            OtherGameText[2].text = LanguageManager.Instance.GetText("185");
+            OtherGameText[3].text = LanguageManager.Instance.GetText("186");
+            OtherGameText[4].text = LanguageManager.Instance.GetText("187");
+            OtherGameText[5].text = LanguageManager.Instance.GetText("178");
 
         }
 

@@ -25,7 +25,7 @@ namespace BRAVOLIO
             }
  
             
-            title.text = LanguageManager.Instance.GetText((141).ToString());
+            title.text = LanguageManager.Instance.GetText("141");
         }
 
         public override void Close()
