@@ -94,7 +94,7 @@ namespace BRAVOLIO
         bool IsNowMissionAreadyBuyTip()
         {
             var _list = TipManager.Instance.GetMissionAreadyBuyTips(m_MissionId);
-            return _list.Count > 0 ? true : false;
+            return _list.Count > 0;
         }
 
         /// <summary>

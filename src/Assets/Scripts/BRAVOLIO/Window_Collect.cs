@@ -138,7 +138,7 @@ namespace BRAVOLIO
             base.Close();
             SoundManager.Instance.PlayEffect(SoundName.common_button);
             var resultScript = WindowManager.Instance.GetWindow<Window_Result>(WindowName.Window_Result);
-            if (resultScript != null && resultScript.gameObject.activeInHierarchy== true && !GameDataManager.IsWhiteBag&& GameDataManager.m_Platform != GamePlatform.Oppo && GameDataManager.m_Platform != GamePlatform.Vivo)
+            if (resultScript != null && resultScript.gameObject.activeInHierarchy && !GameDataManager.IsWhiteBag&& GameDataManager.m_Platform != GamePlatform.Oppo && GameDataManager.m_Platform != GamePlatform.Vivo)
             {
                 AdManager.Instance.ShowClueAd(false);
             }
@@ -381,7 +381,7 @@ namespace BRAVOLIO
 
         public void Btn_SliderLeft()
         {
-            if (IsMove == false)
+            if (!IsMove)
             {
                 SoundManager.Instance.PlayEffect(SoundName.common_button);
                 IsMove = true;
@@ -393,7 +393,7 @@ namespace BRAVOLIO
 
         public void Btn_SliderRight()
         {
-            if (IsMove == false)
+            if (!IsMove)
             {
                 SoundManager.Instance.PlayEffect(SoundName.common_button);
                 IsMove = true;

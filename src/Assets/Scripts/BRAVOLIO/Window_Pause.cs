@@ -37,17 +37,17 @@ namespace BRAVOLIO
                 AdManager.Instance.ShowBannerAd(false);
             }
             var AlreadyBuyScript = WindowManager.Instance.GetWindow<Window_AlreadyBuyTip>(WindowName.Window_AlreadyBuyTip);
-            if (AlreadyBuyScript != null && AlreadyBuyScript.gameObject.activeInHierarchy == true)
+            if (AlreadyBuyScript != null && AlreadyBuyScript.gameObject.activeInHierarchy)
             {
                 AlreadyBuyScript.Close();
             }
             var BagScript = WindowManager.Instance.GetWindow<Window_Bag>(WindowName.Window_Bag);
-            if (BagScript != null && BagScript.gameObject.activeInHierarchy == true)
+            if (BagScript != null && BagScript.gameObject.activeInHierarchy)
             {
                 BagScript.Btn_CloseSetting();
             }
             var StoreScript = WindowManager.Instance.GetWindow<Window_Store>(WindowName.Window_Store);
-            if (StoreScript != null && StoreScript.gameObject.activeInHierarchy == true)
+            if (StoreScript != null && StoreScript.gameObject.activeInHierarchy)
             {
                 Debug.Log("暂停界面商店检测-----" + StoreScript.gameObject.activeInHierarchy);
             }
