@@ -45,8 +45,7 @@ namespace BRAVOLIO
 
         public int GetMissionId()
         {
-            string _id = this.ID;
-            string[] _ids = _id.Split('_');
+            string[] _ids = this.ID.Split('_');
             string _missionId = _ids[0];
             int missionId = 0;
             int.TryParse(_missionId, out missionId);
@@ -184,8 +183,7 @@ namespace BRAVOLIO
             {
                 m_GameTips.Add(ID);
                 string _data = JsonUtility.ToJson(new Serialization<string>(m_GameTips));
-                string _name = "GameTips";
-                BRAVOLIO.FileManager.WriteFile(_name, _data);
+                BRAVOLIO.FileManager.WriteFile("GameTips", _data);
             }
             return true;
         }

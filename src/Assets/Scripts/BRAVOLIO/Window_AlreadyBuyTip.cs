@@ -77,8 +77,7 @@ namespace BRAVOLIO
             NoBuyPanelYes.text = LanguageManager.Instance.GetText("124");
 
             GameDataManager.GamePause(0);
-            int missionId = (int)MissionManager.Instance.m_MissionNow.m_MissionName + 1;
-            m_MissionId = missionId;
+            m_MissionId = (int)MissionManager.Instance.m_MissionNow.m_MissionName + 1;
             ShowType();
         }
 

@@ -148,8 +148,7 @@ namespace BRAVOLIO
                 {
                     if (isSucc)
                     {
-                        System.Action PrepareSkip = YesSkip;
-                        PrepareSkip();
+                        YesSkip();
                         Debug.Log("跳过成功");
                     }
                  }, false);
