@@ -33,8 +33,8 @@ namespace BRAVOLIO
 
         private Sequence m_Monkey;
 
-        private int x;
-        private int y;
+        private int stoneClicks;
+        private int grassPicked;
 
         private void Start()
         {
@@ -143,7 +143,7 @@ namespace BRAVOLIO
         public void Btn_Stone()
         {
             Stone[0].rectTransform.DOComplete();
-            if (x > 0)
+            if (stoneClicks > 0)
             {
                 ScreenTouch(true);
                 ExtendClass.SetActive(Stone[0], false);
@@ -156,15 +156,15 @@ namespace BRAVOLIO
             }
             else
             {
-                x++;
+                stoneClicks++;
                 Stone[0].rectTransform.DOShakeAnchorPos(2f, 5, 4, 2);
             }
         }
 
         public void GetItem()
         {
-            y++;
-            if (y > 1)
+            grassPicked++;
+            if (grassPicked > 1)
             {
                 DelayStart(0.6f, () =>
                 {

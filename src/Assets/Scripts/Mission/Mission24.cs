@@ -20,7 +20,7 @@ namespace BRAVOLIO
 
         // default
         int[] m_MyKey = { 1, 0, 1, 0, 1 };
-        int x;
+        int openValves;
 
         /// <summary>
         /// 沙滩排水管
@@ -46,23 +46,23 @@ namespace BRAVOLIO
         /// <param name="index"></param>
         public void Btn_GroundLamp(int index)
         {
-            x = 0;
+            openValves = 0;
             m_MyKey[index] = (m_MyKey[index] += 1) % m_GroundLampSprites.Length;
             m_GroundLamp[index].sprite = m_GroundLampSprites[m_MyKey[index]];
             for (int i = 0; i < m_MyKey.Length; i++)
-                x += m_MyKey[i];
+                openValves += m_MyKey[i];
 
-            if (x > 2)
+            if (openValves > 2)
             {
                 ExtendClass.SetActive(m_GroundWater[1], true);
                 ExtendClass.SetActive(m_GroundWater[0], true);
             }
-            else if (x >= 1)
+            else if (openValves >= 1)
             {
                 ExtendClass.SetActive(m_GroundWater[1], false);
                 ExtendClass.SetActive(m_GroundWater[0], true);
             }
-            else if (x <= 0)
+            else if (openValves <= 0)
             {
                 ExtendClass.SetActive(m_GroundWater[0], false);
                 GameDataManager.SetOperation("GroundClose");

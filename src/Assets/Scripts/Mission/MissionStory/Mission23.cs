@@ -22,7 +22,7 @@ namespace BRAVOLIO
         public MissComplete Complete;
 
         int WhichIndex;
-        int True;
+        int CorrectCount;
 
         private void Start()
         {
@@ -33,7 +33,7 @@ namespace BRAVOLIO
 
         public void Btn_Rideo()
         {
-            if (True > 9)
+            if (CorrectCount > 9)
             {
                 Succ();
                 return;
@@ -86,7 +86,7 @@ namespace BRAVOLIO
                         }
 
                         Bag.UseItem();
-                        True += 1;
+                        CorrectCount += 1;
                     }
                     else if (Bag.IsSelect())
                     {
@@ -119,7 +119,7 @@ namespace BRAVOLIO
                         }
 
                         Bag.UseItem();
-                        True += 1;
+                        CorrectCount += 1;
                     }
                     else if (Bag.IsSelect())
                     {
@@ -151,7 +151,7 @@ namespace BRAVOLIO
                         }
 
                         Bag.UseItem();
-                        True += 1;
+                        CorrectCount += 1;
                     }
                     else if (Bag.IsSelect())
                     {
@@ -178,7 +178,7 @@ namespace BRAVOLIO
                         }
 
                         Bag.UseItem();
-                        True += 1;
+                        CorrectCount += 1;
                     }
                     else if (Bag.IsSelect())
                     {

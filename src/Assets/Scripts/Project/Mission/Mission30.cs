@@ -26,7 +26,7 @@ namespace BRAVOLIO
         public Image[] GlassBroken;
         public RectTransform[] Other;
 
-        private int x = 0;
+        private int stoneClicks = 0;
 
         private void Start()
         {
@@ -82,7 +82,7 @@ namespace BRAVOLIO
         public void Btn_Stone()
         {
             Stone[0].rectTransform.DOComplete();
-            if (x > 0)
+            if (stoneClicks > 0)
             {
                 ScreenTouch(true);
                 Stone[0].SetActive(false);
@@ -95,7 +95,7 @@ namespace BRAVOLIO
             }
             else
             {
-                x += 1;
+                stoneClicks += 1;
                 Stone[0].rectTransform.DOShakeAnchorPos(2, 5, 4, 2f);
             }
         }
