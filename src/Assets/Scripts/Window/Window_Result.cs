@@ -88,8 +88,8 @@ namespace BRAVOLIO
             m_ResultGos[1].SetActive(false);
             m_NextGo.SetActive(true);
             SoundManager.Instance.PlayEffect(SoundName.common_success);
-            int m_MoreGameCount = (int)MissionManager.Instance.m_MissionNow.m_MissionName + 1;
-            if (m_MoreGameCount == 1)
+            int passedLevel = (int)MissionManager.Instance.m_MissionNow.m_MissionName + 1;
+            if (passedLevel == 1)
             {
                 NextClickEffect.Visiable();
             }
