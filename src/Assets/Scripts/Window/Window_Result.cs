@@ -261,8 +261,7 @@ namespace BRAVOLIO
         {
             int ClickFailIndex = 0;
             string[] CollectName = CollectInfo.Split('_');
-            string _IndexName = CollectName[1];
-            ClickFailIndex = Int32.Parse(_IndexName);
+            ClickFailIndex = Int32.Parse(CollectName[1]);
             ClickFail = ClickFailIndex;
             m_FailAnim[0].GetComponent<Image>().sprite = AssetBundleManager.Instance.LoadAsset<Sprite>(AssetBundleNames.gcwtextures, CollectInfo);
             if (!GameDataManager.GetSetttingData("Collect" + ClickFailIndex, false))
