@@ -47,7 +47,7 @@ namespace BRAVOLIO
         public void Btn_GroundLamp(int index)
         {
             openValves = 0;
-            m_MyKey[index] = (m_MyKey[index] += 1) % m_GroundLampSprites.Length;
+            m_MyKey[index] = ++m_MyKey[index] % m_GroundLampSprites.Length;
             m_GroundLamp[index].sprite = m_GroundLampSprites[m_MyKey[index]];
             for (int i = 0; i < m_MyKey.Length; i++)
                 openValves += m_MyKey[i];

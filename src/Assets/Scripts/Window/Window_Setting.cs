@@ -16,7 +16,7 @@ namespace BRAVOLIO
 
             m_LanguageText.text = LanguageManager.Instance.GetText("10000");
 
-			if (GameDataManager.IsOpenSound == false)
+			if (!GameDataManager.IsOpenSound)
 			{
                 m_Sound.sprite = m_SoundSprites[1];
             }
@@ -28,7 +28,7 @@ namespace BRAVOLIO
 
 		public void Btn_SoundClick()
 		{
-			if (GameDataManager.IsOpenSound == true)
+			if (GameDataManager.IsOpenSound)
 			{
 				GameDataManager.IsOpenSound = false;
 				m_Sound.sprite = m_SoundSprites[1];
