@@ -193,7 +193,7 @@ namespace BRAVOLIO
                         CSInfo combiInfo;
                         if (GetCombiInfo(info, out combiInfo))
                         {
-                            CmobiOrSplit(combiInfo, Item);
+                            CombiOrSplit(combiInfo, Item);
                             return;
                         }
                     }
@@ -478,7 +478,7 @@ namespace BRAVOLIO
             return false;
         }
 
-        private void CmobiOrSplit(CSInfo CSInfo, BagItem Item)
+        private void CombiOrSplit(CSInfo CSInfo, BagItem Item)
         {
             if (CSInfo.m_Part1Name.Equals(m_SelectedItem.m_Info.m_ItemName))
             {
@@ -519,7 +519,7 @@ namespace BRAVOLIO
             {
                 return;
             }
-            CmobiOrSplit(splitInfo, m_SelectedItem);
+            CombiOrSplit(splitInfo, m_SelectedItem);
             CloseBig();
         }
 
@@ -714,10 +714,10 @@ namespace BRAVOLIO
                     onClickButton.onClick.Invoke();
                     break;
                 }
-                OperationItem operationControl2 = results[i].gameObject.GetComponent<OperationItem>();
-                if (operationControl2 != null && operationControl2.enabled)
+                OperationItem operationItem = results[i].gameObject.GetComponent<OperationItem>();
+                if (operationItem != null && operationItem.enabled)
                 {
-                    operationControl2.OnPointerClick(data);
+                    operationItem.OnPointerClick(data);
                     break;
                 }
             }
