@@ -15,11 +15,11 @@ namespace BRAVOLIO
         public MissComplete Complete;
 
         private int WhichIndex;
-        private int True;
+        private int m_SortedCount;
 
         public void Btn_Rideo()
         {
-            if (True> 6)
+            if (m_SortedCount> 6)
             {
                 Succ();
             }
@@ -37,7 +37,7 @@ namespace BRAVOLIO
                     if (Bag.IsSelect("M7PingGuoHe") || Bag.IsSelect("M7YuGuTou"))
                     {
                         Bag.UseItem();
-                        True += 1;
+                        m_SortedCount += 1;
                     }
                     else if (Bag.IsSelect())
                     {
@@ -55,7 +55,7 @@ namespace BRAVOLIO
                             GameDataManager.SetOperation("M7GuanTou");
                         }
                         Bag.UseItem();
-                        True += 1;
+                        m_SortedCount += 1;
                         SetHalfGarbage();
                     }
                     else if (Bag.IsSelect())
@@ -74,7 +74,7 @@ namespace BRAVOLIO
                             GameDataManager.SetOperation("M7GuoQiYaoWu");
                         }
                         Bag.UseItem();
-                        True += 1;
+                        m_SortedCount += 1;
                         SetHalfGarbage();
                     }
                     else if (Bag.IsSelect())
@@ -97,7 +97,7 @@ namespace BRAVOLIO
                             GameDataManager.SetOperation("M7YanTou");
                         }
                         Bag.UseItem();
-                        True += 1;
+                        m_SortedCount += 1;
                         SetHalfGarbage();
                     }
                     else if (Bag.IsSelect())

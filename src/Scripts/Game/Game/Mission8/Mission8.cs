@@ -33,7 +33,7 @@ namespace BRAVOLIO
         public Image[] WaterSpray;
         public Image Boy;
 
-        int x;
+        int m_LampsOn;
 
         int Put;
         public void Btn_Rideo()
@@ -70,23 +70,23 @@ namespace BRAVOLIO
 
         public void Btn_GroundLamp(int index)
         {
-            x = 0;
+            m_LampsOn = 0;
             m_MyKey[index] = ++m_MyKey[index] % m_GroundLampSprites.Length;
             m_GroundLamp[index].sprite = m_GroundLampSprites[m_MyKey[index]];
 
             for (int i = 0; i < m_MyKey.Length; i++)
             {
-                x += m_MyKey[i];
+                m_LampsOn += m_MyKey[i];
             }
-            if (x > 2)
+            if (m_LampsOn > 2)
             {
                 m_GroundWater[1].SetActive(true);
             }
-            else if (x > 1)
+            else if (m_LampsOn > 1)
             {
                 m_GroundWater[1].SetActive(false);
             }
-            else if (x <= 0)
+            else if (m_LampsOn <= 0)
             {
                 for (int i = 0; i < m_GroundLampBtn.Length; i++)
                 {

@@ -16,12 +16,12 @@ namespace BRAVOLIO
         public Image[] IceCrack, Stone;
         public Image[] m_DragPropImage;
         public MissComplete missComplete;
-        private int index;
+        private int m_LuWeiCount;
 
         public void GetProp()
         {
-            index += 1;
-            if (index > 3)
+            m_LuWeiCount += 1;
+            if (m_LuWeiCount > 3)
             {
 				DelayStart(0.6f, () =>
 				{
