@@ -89,7 +89,7 @@ namespace BRAVOLIO
             base.Open();
             m_PropScaleTweener.Rewind(true);
             m_PropCloseMask.enabled = false;
-            ExtendClass.SetActive(Miss4SoundsButton, false);
+            Miss4SoundsButton.SetActive(false);
             if (GameDataManager.IsOpenSound)
             {
                 m_Sounds.sprite = m_SoundSprites[0];
@@ -150,7 +150,7 @@ namespace BRAVOLIO
         {
             ItemInfo info = Item.m_Info;
             DragProp.sprite = info.m_Sprite;
-            Extension.Visiable(DragProp);
+            DragProp.Visiable();
             if (m_SelectedItem == null)
             {
                 if (info.m_ItemType == ItemType.BagPop)
@@ -583,7 +583,7 @@ namespace BRAVOLIO
         {
             Miss4Sounds.sprite = m_SoundSprites[0];
             Miss4SoundsButton.raycastTarget = true;
-            ExtendClass.SetActive(Miss4SoundsButton, true);
+            Miss4SoundsButton.SetActive(true);
         }
 
         public void Btn_M4Sound()
@@ -631,12 +631,12 @@ namespace BRAVOLIO
 
         public void BagSettingTrue()
         {
-            ExtendClass.SetActive(BtnSetting,true);
+            BtnSetting.SetActive(true);
         }
 
         public void BagSettingFalse()
         {
-            ExtendClass.SetActive(BtnSetting, false);
+            BtnSetting.SetActive(false);
         }
 
         public void OpenPropInfo(string m_PropName)
@@ -705,7 +705,6 @@ namespace BRAVOLIO
         {
             List<RaycastResult> results = new List<RaycastResult>();
             EventSystem.current.RaycastAll(data, results);
-            GameObject current = data.pointerCurrentRaycast.gameObject;
             for (int i = 0; i < results.Count; i++)
             {
                 Button onClickButton = results[i].gameObject.GetComponent<Button>();
