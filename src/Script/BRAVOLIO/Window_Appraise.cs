@@ -49,7 +49,7 @@ namespace BRAVOLIO
 
         private void OpenCWYesNo()
         {
-            m_CWYesText.text = LanguageManager.Instance.GetText("91"); ;
+            m_CWYesText.SetText(TextID.Yes);
             m_CWNoText.text = LanguageManager.Instance.GetText("92");
             m_CWOkGo.SetActive(false);
             m_CWYNGo.SetActive(true);
