@@ -29,7 +29,7 @@ namespace BRAVOLIO
         public GameObject Rideo;
         public Image[] DancePeople;
 
-        private int x;
+        private int probeCount;
 
         void Start()
         {
@@ -114,8 +114,8 @@ namespace BRAVOLIO
             UncleProbe.SetActive(true);
             DelayStart(0.5f, () =>
             {
-                x++;
-                if (x > 1)
+                probeCount++;
+                if (probeCount > 1)
                 {
                     DoFail("BigWavesUncle");
                 }

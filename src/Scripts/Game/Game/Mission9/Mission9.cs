@@ -72,7 +72,7 @@ namespace BRAVOLIO
                 DoFail("BigMomFall");
             }
         }
-        int x;
+        int slideCount;
         public void Btn_Slide()
         {
             if (GameDataManager.GetOperation("BoyLeave"))
@@ -93,8 +93,8 @@ namespace BRAVOLIO
                     BigMomSlide.SetActive(false);
                     Boy.rectTransform.localScale = new Vector3(-1, 1, 1);
                     ScreenTouch(false);
-                    x++;
-                    if (x> 1)
+                    slideCount++;
+                    if (slideCount> 1)
                     {
                         Boy.SetActive(false);
                         Shovel.SetActive(true);
