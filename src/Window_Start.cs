@@ -286,17 +286,17 @@ namespace BRAVOLIO
 
         }
 
-        void Location(int Local)
+        void Location(int missionIndex)
         {
 
-            if (Local < 5)
+            if (missionIndex < 5)
             {
 
                 TurnNumber = 0;
                 HSlider.DOAnchorPos(new Vector2(TurnNumber * -640, 0), 0f);
 
             }
-            else if (Local < 10)
+            else if (missionIndex < 10)
             {
 
 
@@ -306,7 +306,7 @@ namespace BRAVOLIO
 
 
             }
-            else if (Local < 15)
+            else if (missionIndex < 15)
             {
 
 
@@ -316,7 +316,7 @@ namespace BRAVOLIO
 
 
             }
-            else if (Local < 20)
+            else if (missionIndex < 20)
             {
 
 
@@ -326,7 +326,7 @@ namespace BRAVOLIO
 
 
             }
-            else if (Local < 25)
+            else if (missionIndex < 25)
             {
 
 
@@ -335,7 +335,7 @@ namespace BRAVOLIO
 
 
             }
-            else if (Local < 30)
+            else if (missionIndex < 30)
             {
 
                 TurnNumber = 5;
