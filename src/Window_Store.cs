@@ -178,7 +178,7 @@ namespace BRAVOLIO
                 {
                     if (isSucc)
                     {
-                        GameDataManager.Gold = GameDataManager.Gold + 1;
+                        GameDataManager.Gold = GameDataManager.Gold + AppConst.AdReward;
                         WindowManager.Instance.OpenWindow<Window_Store>(WindowName.Window_Store).RefreshGoldCount();
 
                     }
