@@ -142,7 +142,7 @@ namespace BRAVOLIO
 
         public List<string> GetMissionAreadyBuyTips(int mission)
         {
-            List<string> tipIds = new List<string>();
+            List<string> tipsInfos = new List<string>();
             for (int i = 0; i < m_GameTips.Count; i++)
             {
                 string str = m_GameTips[i];
@@ -152,10 +152,10 @@ namespace BRAVOLIO
                 int.TryParse(_missionId, out missionId);
                 if (missionId == mission)
                 {
-                    tipIds.Add(str);
+                    tipsInfos.Add(str);
                 }
             }
-            return tipIds;
+            return tipsInfos;
         }
         public bool IsUnLock(string ID)
         {

@@ -93,7 +93,7 @@ namespace BRAVOLIO
         bool IsNowMissionAreadyBuyTip()
         {
             var _list = TipManager.Instance.GetMissionAreadyBuyTips(m_MissionId);
-            return _list.Count > 0;
+            return _list.Count > 0 ? true : false;
         }
 
         /// <summary>
