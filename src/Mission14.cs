@@ -62,8 +62,8 @@ namespace BRAVOLIO
         int click;
         int ClickNumber;
         int SuccNumber;
-        int m_StepIndex;
-        System.Random random = new System.Random();
+        int m_ActionIndex;
+        System.Random rm = new System.Random();
         void Start()
         {
             Light.DOFade(1, 1f).SetEase(Ease.Linear).SetLoops(-1, LoopType.Yoyo);
@@ -73,7 +73,7 @@ namespace BRAVOLIO
 
             for (int i = 0; i < m_Random.Length; i++)
             {
-                m_Random[i] = random.Next(0, 4);          
+                m_Random[i] = rm.Next(0, 4);          
             }
         }
         public void AddOperation()
@@ -198,7 +198,7 @@ namespace BRAVOLIO
             {
                 AnimImage = Person;
                 //任然是上下左右赋值
-                switch (m_Random[m_StepIndex])
+                switch (m_Random[m_ActionIndex])
                 {
                     case 0:
                         AnimSprites = PersonUp;
@@ -213,7 +213,7 @@ namespace BRAVOLIO
                         AnimSprites = PersonRight;
                         break;
                 }
-                m_StepIndex += 1;//表示人物的走一动事件为单位时间
+                m_ActionIndex += 1;//表示人物的走一动事件为单位时间
             }
             else
             {
@@ -222,7 +222,7 @@ namespace BRAVOLIO
                     m_Directions[i].raycastTarget = false;
                 }
                 AnimImage = m_Control;
-                switch (m_Click[m_StepIndex])
+                switch (m_Click[m_ActionIndex])
                 {
                     case 0:
                         AnimSprites = ControlUp;
@@ -237,7 +237,7 @@ namespace BRAVOLIO
                         AnimSprites = ControlRight;
                         break;
                 }
-                m_StepIndex += 1;
+                m_ActionIndex += 1;
             }
         }
         //动画结束
@@ -249,7 +249,7 @@ namespace BRAVOLIO
                 ScreenTouch(false);
                 Person.sprite = PersonStand;
                 IsRun = false;
-                m_StepIndex = 0;
+                m_ActionIndex = 0;
                 WhichPerson = 1;
                 waitTime = 3;
                 for (int i = 0; i < m_Directions.Length; i++)

@@ -15,11 +15,11 @@ namespace BRAVOLIO
         public MissComplete Complete;
 
         private int WhichIndex;
-        private int m_SortedCount;
+        private int CorrectCount;
 
         public void Btn_Rideo()
         {
-            if (m_SortedCount> 6)
+            if (CorrectCount> 6)
             {
                 Succ();
             }
@@ -37,7 +37,7 @@ namespace BRAVOLIO
                     if (Bag.IsSelect("M7PingGuoHe") || Bag.IsSelect("M7YuGuTou"))
                     {
                         Bag.UseItem();
-                        m_SortedCount += 1;
+                        CorrectCount += 1;
                     }
                     else if (Bag.IsSelect())
                     {
@@ -55,7 +55,7 @@ namespace BRAVOLIO
                             GameDataManager.SetOperation("M7GuanTou");
                         }
                         Bag.UseItem();
-                        m_SortedCount += 1;
+                        CorrectCount += 1;
                         SetHalfGarbage();
                     }
                     else if (Bag.IsSelect())
@@ -74,7 +74,7 @@ namespace BRAVOLIO
                             GameDataManager.SetOperation("M7GuoQiYaoWu");
                         }
                         Bag.UseItem();
-                        m_SortedCount += 1;
+                        CorrectCount += 1;
                         SetHalfGarbage();
                     }
                     else if (Bag.IsSelect())
@@ -97,7 +97,7 @@ namespace BRAVOLIO
                             GameDataManager.SetOperation("M7YanTou");
                         }
                         Bag.UseItem();
-                        m_SortedCount += 1;
+                        CorrectCount += 1;
                         SetHalfGarbage();
                     }
                     else if (Bag.IsSelect())

@@ -33,7 +33,7 @@ namespace BRAVOLIO
         public Image[] WaterSpray;
         public Image Boy;
 
-        int m_LampsOn;
+        int openValves;
 
         int Put;
         public void Btn_Rideo()
@@ -70,23 +70,23 @@ namespace BRAVOLIO
 
         public void Btn_GroundLamp(int index)
         {
-            m_LampsOn = 0;
+            openValves = 0;
             m_MyKey[index] = ++m_MyKey[index] % m_GroundLampSprites.Length;
             m_GroundLamp[index].sprite = m_GroundLampSprites[m_MyKey[index]];
 
             for (int i = 0; i < m_MyKey.Length; i++)
             {
-                m_LampsOn += m_MyKey[i];
+                openValves += m_MyKey[i];
             }
-            if (m_LampsOn > 2)
+            if (openValves > 2)
             {
                 m_GroundWater[1].SetActive(true);
             }
-            else if (m_LampsOn > 1)
+            else if (openValves > 1)
             {
                 m_GroundWater[1].SetActive(false);
             }
-            else if (m_LampsOn <= 0)
+            else if (openValves <= 0)
             {
                 for (int i = 0; i < m_GroundLampBtn.Length; i++)
                 {
