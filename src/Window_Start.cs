@@ -471,14 +471,14 @@ namespace BRAVOLIO
             switch (GameDataManager.Language)
             {
 
-                case 1:
-                    GameDataManager.Language = 2;
+                case (int)Languages.Simple:
+                    GameDataManager.Language = (int)Languages.English;
                     break;
-                case 2:
-                    GameDataManager.Language = 6;
+                case (int)Languages.English:
+                    GameDataManager.Language = (int)Languages.Japenese;
                     break;
-                case 6:
-                    GameDataManager.Language = 1;
+                case (int)Languages.Japenese:
+                    GameDataManager.Language = (int)Languages.Simple;
                     break;
 
 
