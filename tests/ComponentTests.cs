@@ -63,15 +63,15 @@ namespace BRAVOLIO.Tests
             OperationGet get = PlaceOperation<OperationGet>("GetTape");
             get.OnPointerClick(Pointer());
             AssertTop(true);
-            Assert.False(Bag.ConatinsItem(Tape));
+            Assert.False(Bag.ContainsItem(Tape));
 
             SelectWrench();
             get.OnPointerClick(Pointer());
             Assert.Equal(0, Time.timeScale);
             Tap("Window_Bag", "ClosePropInfo");
             Step(1);
-            Assert.True(Bag.ConatinsItem(Tape));
-            Assert.False(Bag.ConatinsItem(Wrench));
+            Assert.True(Bag.ContainsItem(Tape));
+            Assert.False(Bag.ContainsItem(Wrench));
             Assert.True(GameDataManager.GetOperation("GetTape"));
             Assert.False(get.m_ActiveFalse[0].activeSelf);
             Assert.Equal(1, get.m_ShowImages[0].color.a);
@@ -131,7 +131,7 @@ namespace BRAVOLIO.Tests
             Assert.Equal(new Vector2(0, 200), lid.anchoredPosition);
             Assert.Equal(1, anim.m_CanvasGroupShow[0].alpha);
             Bag.DeleteItem(Tape);
-            Assert.False(Bag.ConatinsItem(Tape));
+            Assert.False(Bag.ContainsItem(Tape));
         }
 
         [Fact]

@@ -96,14 +96,14 @@ namespace BRAVOLIO.Tests
             Assert.Equal(0, Time.timeScale);
             Assert.True(Bag.m_PropCloseMask.enabled);
             Assert.Equal(LanguageManager.Instance.GetText("M3BanShou"), Bag.m_PropText.text);
-            Assert.False(Bag.ConatinsItem("M3BanShou"));
+            Assert.False(Bag.ContainsItem("M3BanShou"));
             Tap("Window_Bag", "ClosePropInfo");
             Assert.Equal(1, Time.timeScale);
             Assert.False(Bag.m_PropCloseMask.enabled);
-            Assert.True(Bag.ConatinsItem("M3BanShou"));
+            Assert.True(Bag.ContainsItem("M3BanShou"));
 
             BagItem item = Bag.GetItem("M5Lyj");
-            Assert.True(Bag.ConatinsItem("M5Lyj"));
+            Assert.True(Bag.ContainsItem("M5Lyj"));
             Assert.False(item.m_Icon.enabled);
             Step(1);
             Assert.True(item.m_Icon.enabled);
@@ -125,7 +125,7 @@ namespace BRAVOLIO.Tests
             item.Btn_ItemClick();
             Bag.UseItem();
             Assert.False(Bag.IsSelect());
-            Assert.False(Bag.ConatinsItem("M3BanShou"));
+            Assert.False(Bag.ContainsItem("M3BanShou"));
         }
 
         [Fact]
@@ -141,9 +141,9 @@ namespace BRAVOLIO.Tests
             Assert.True(Bag.IsSelect("Rope"));
             hook.Btn_ItemClick();
 
-            Assert.False(Bag.ConatinsItem("Rope"));
-            Assert.False(Bag.ConatinsItem("Hook"));
-            Assert.True(Bag.ConatinsItem("M3BanShou"));
+            Assert.False(Bag.ContainsItem("Rope"));
+            Assert.False(Bag.ContainsItem("Hook"));
+            Assert.True(Bag.ContainsItem("M3BanShou"));
         }
 
         [Fact]
@@ -160,9 +160,9 @@ namespace BRAVOLIO.Tests
             Tap("Window_Bag", "Btn_BigIconClick");
 
             Assert.False(Bag.m_CSIcon.enabled);
-            Assert.False(Bag.ConatinsItem("Box"));
-            Assert.True(Bag.ConatinsItem("M3BanShou"));
-            Assert.True(Bag.ConatinsItem("M5Lyj"));
+            Assert.False(Bag.ContainsItem("Box"));
+            Assert.True(Bag.ContainsItem("M3BanShou"));
+            Assert.True(Bag.ContainsItem("M5Lyj"));
         }
 
         [Fact]
@@ -176,7 +176,7 @@ namespace BRAVOLIO.Tests
             Assert.True(Bag.m_CSIcon.enabled);
             Assert.Same(note.m_Info.m_Sprite, Bag.m_CSIcon.sprite);
             Tap("Window_Bag", "Btn_BigIconClick");
-            Assert.True(Bag.ConatinsItem("Note"));
+            Assert.True(Bag.ContainsItem("Note"));
             Tap("Window_Bag", "Btn_CloseBig");
 
             Assert.False(Bag.m_CSIcon.enabled);
@@ -264,7 +264,7 @@ namespace BRAVOLIO.Tests
             Assert.IsType<Mission1>(after);
             Assert.Equal(1, Time.timeScale);
             Assert.False(Bag.SettingBG.activeSelf);
-            Assert.False(Bag.ConatinsItem("M3BanShou"));
+            Assert.False(Bag.ContainsItem("M3BanShou"));
             Assert.False(GameDataManager.GetOperation("BasketballKickout"));
         }
 

@@ -42,7 +42,7 @@ namespace BRAVOLIO.Tests
         /// <summary>Taps, for each move, the arrow button that the level turned to that direction.</summary>
         private static void TapArrows(Mission28 mission, int[] moves)
         {
-            List<int> buttons = (List<int>)typeof(Mission28).GetField("list", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(mission);
+            List<int> buttons = (List<int>)typeof(Mission28).GetField("m_ButtonDirections", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(mission);
             foreach (int move in moves)
             {
                 mission.m_DirectionsActive[buttons.IndexOf(move)].GetComponent<Button>().onClick.Invoke();

@@ -58,7 +58,7 @@ namespace BRAVOLIO.Tests
         {
             Step(0.5f);
             Assert.Equal(opened, GameDataManager.GetOperation(lck.m_OperationName));
-            Assert.Equal(opened, Bag.ConatinsItem(Key));
+            Assert.Equal(opened, Bag.ContainsItem(Key));
         }
 
         [Fact]
@@ -122,7 +122,7 @@ namespace BRAVOLIO.Tests
             AssertOpened(lck, false);
             TapTrigger(lck, 1, 1);
             AssertOpened(lck, true);
-            Assert.False(Bag.ConatinsItem(Box));
+            Assert.False(Bag.ContainsItem(Box));
         }
 
         [Fact]

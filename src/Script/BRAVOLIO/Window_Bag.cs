@@ -314,7 +314,7 @@ namespace BRAVOLIO
             return false;
         }
 
-        public bool ConatinsItem(string ItemName)
+        public bool ContainsItem(string ItemName)
         {
             for (int i = 0; i < m_ItemList.Count; i++)
             {

@@ -23,12 +23,12 @@ namespace BRAVOLIO
         private Dictionary<AssetBundleNames, LoadedAssetBundle> m_LoadedAssetBundles = new Dictionary<AssetBundleNames, LoadedAssetBundle>();
 
         private Dictionary<AssetBundleNames, AssetBundleCreateRequest> m_AssetBundleRequests = new Dictionary<AssetBundleNames, AssetBundleCreateRequest>();
-        public const string AssetBundlesFodlerName = "AssetBundles";
+        public const string AssetBundlesFolderName = "AssetBundles";
 
         private string m_LoadingAssetPath;
 
 
-        public bool IsLoadAseetBundle { get { return m_AssetBundleRequests.Count > 0; } }
+        public bool IsLoadAssetBundle { get { return m_AssetBundleRequests.Count > 0; } }
         private AssetBundleManifest m_AssetBundleManifest;
 
         public static string GetPlatformName()
@@ -58,7 +58,7 @@ namespace BRAVOLIO
 
         public void Init()
         {
-            m_LoadingAssetPath = Path.Combine(Application.streamingAssetsPath, AssetBundlesFodlerName);
+            m_LoadingAssetPath = Path.Combine(Application.streamingAssetsPath, AssetBundlesFolderName);
             m_LoadingAssetPath = Path.Combine(m_LoadingAssetPath, GetPlatformName()) + "/";
             m_AssetBundleManifest = AssetBundle.LoadFromFile(m_LoadingAssetPath + GetPlatformName()).LoadAsset<AssetBundleManifest>("AssetBundleManifest");
         }

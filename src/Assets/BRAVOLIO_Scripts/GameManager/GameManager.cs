@@ -45,7 +45,7 @@ namespace BRAVOLIO
         /// <returns></returns>
         private IEnumerator WaitForLoadAllAssetBundles()
         {
-            while (AssetBundleManager.Instance.IsLoadAseetBundle)
+            while (AssetBundleManager.Instance.IsLoadAssetBundle)
             {
                 yield return 0;
             }
@@ -79,14 +79,14 @@ namespace BRAVOLIO
         }
 
         int BackMission;
-        private int m_MaxMissionIndex = System.Enum.GetValues(typeof(MissionName)).Length;
+        private int m_MissionCount = System.Enum.GetValues(typeof(MissionName)).Length;
 
         public void BackToStart()
         {
             BackMission = (int)MissionManager.Instance.m_MissionNow.m_MissionName;
-            if (BackMission >= m_MaxMissionIndex)
+            if (BackMission >= m_MissionCount)
             {
-                BackMission = m_MaxMissionIndex;
+                BackMission = m_MissionCount;
             }
             MissionManager.Instance.CloseMissionNow();
             WindowManager.Instance.CloseWindow(WindowName.Window_Bag);

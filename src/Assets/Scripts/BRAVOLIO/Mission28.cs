@@ -71,7 +71,7 @@ namespace BRAVOLIO
 
         private int                     m_RepeatTime;               //随机生成次数
         private System.Random           rm = new System.Random();
-        List<int> list;
+        List<int> m_ButtonDirections;
 
         private bool                    IsRun;      //5个箭头转圈
         private float waitTime;    //用于骑摩托 计时
@@ -87,7 +87,7 @@ namespace BRAVOLIO
             {
                 m_Random[i] = rm.Next(0, 4);//0-3
             }
-            list = GetRandom.RandomNumber(4, 0, 3);
+            m_ButtonDirections = GetRandom.RandomNumber(4, 0, 3);
         }
 
         #region 触发开始跳舞
@@ -306,7 +306,7 @@ namespace BRAVOLIO
         {
             for (int i = 0; i < 4; i++)
             {
-                switch (list[i])
+                switch (m_ButtonDirections[i])
                 {
                     case 0://最左
                         m_DirectionsActive[i].rectTransform.DOLocalRotate(new Vector3(0, 0, 0), 0.1f).SetEase(Ease.Linear);

@@ -14,7 +14,7 @@ namespace BRAVOLIO
         public GameObject[] m_ResultGos;
         public RectTransform SuccessImage;
         public RectTransform FailImage;
-        int m_MaxMissionIndex = 0;
+        int m_MissionCount = 0;
         int m_Before = -1;
         int ClickFail = -1;
         public GameObject PassLevelPanel;
@@ -30,7 +30,7 @@ namespace BRAVOLIO
         public override void Init(WindowName Name)
         {
             base.Init(Name);
-            m_MaxMissionIndex = Enum.GetValues(typeof(MissionName)).Length;
+            m_MissionCount = Enum.GetValues(typeof(MissionName)).Length;
 
             if (GameDataManager.ScreenAspect >= 2)
             {
