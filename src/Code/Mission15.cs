@@ -60,12 +60,12 @@ namespace BRAVOLIO
             {
                 GameDataManager.SetOperation("SetM15HaiBao");
                 Bag.UseItem();
-                ExtendClass.SetActive(KeanuSit, false);
-                ExtendClass.SetActive(KeanuSign, true);
+                KeanuSit.SetActive(false);
+                KeanuSign.SetActive(true);
                 DelayStart(0.8f, () =>
                  {
-                     ExtendClass.SetActive(KeanuSign, false);
-                     ExtendClass.SetActive(KeanuMedication, true);
+                     KeanuSign.SetActive(false);
+                     KeanuMedication.SetActive(true);
 
                  }
                 );
@@ -86,8 +86,8 @@ namespace BRAVOLIO
                 ScreenTouch(true);
                 Mask.DOFade(1f, 1f).SetEase(Ease.Linear).OnComplete(() =>
                 {
-                    ExtendClass.SetActive(Panel1, false);
-                    ExtendClass.SetActive(Panel2, true);
+                    Panel1.SetActive(false);
+                    Panel2.SetActive(true);
                     Mask.DOFade(0f, 1f).SetEase(Ease.Linear).OnComplete(() =>
                     {
                         ScreenTouch(false);
@@ -101,13 +101,13 @@ namespace BRAVOLIO
             base.DoFail(operationName);
             if (operationName == "DoveAttack")
             {
-                ExtendClass.SetActive(BigMom, false);
+                BigMom.SetActive(false);
                 BigMomRun.SetActive(true);
                 BigMomRun.DoRun(new Vector2(20f, -100f), 0.5f, () =>
                 {
                     for (int i = 0; i < Daves.Length; i++)
                     {
-                        ExtendClass.SetActive(Daves[i], false);
+                        Daves[i].SetActive(false);
                     }
                     BigMomRun.SetActive(false);
                     BigMomBeAttack.SetActive(true);
@@ -123,7 +123,7 @@ namespace BRAVOLIO
             }
             else if (operationName == "BadStomach")
             {
-                ExtendClass.SetActive(BigMom, false);
+                BigMom.SetActive(false);
                 BigMomBadStomach.SetActive(true);
                 SoundManager.Instance.PlayEffect(SoundName.effect_BigmomPain);
                 BigMomBadStomach.DoRun(new Vector2(450f, -100f), 0.5f);
@@ -137,15 +137,15 @@ namespace BRAVOLIO
             {
                 for (int i = 0; i < Daves.Length; i++)
                 {
-                    ExtendClass.SetActive(Daves[i], false);
+                    Daves[i].SetActive(false);
                 }
                 for (int i = 0; i < Daves.Length; i++)
                 {
-                    ExtendClass.SetActive(DavesFly[i], true);
+                    DavesFly[i].SetActive(true);
                 }
                 for (int i = 0; i < Daves.Length; i++)
                 {
-                    ExtendClass.SetActive(DavesPoo[i], true);
+                    DavesPoo[i].SetActive(true);
                 }
                 DavesFly[0].rectTransform.DOAnchorPos(new Vector2(-555, 30), 1f).SetEase(Ease.Linear);
                 DavesFly[1].rectTransform.DOAnchorPos(new Vector2(-420, 350), 1f).SetEase(Ease.Linear);
@@ -154,8 +154,8 @@ namespace BRAVOLIO
                 DelayStart(0.8f, () =>
                 {
                     SoundManager.Instance.PlayEffect(SoundName.effect_BigmomHelpless);
-                    ExtendClass.SetActive(BigMom, false);
-                    ExtendClass.SetActive(BigMomSpeechless, true);
+                    BigMom.SetActive(false);
+                    BigMomSpeechless.SetActive(true);
                 });
                 DelayStart(1.5f, () =>
                 {

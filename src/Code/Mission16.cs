@@ -93,28 +93,28 @@ namespace BRAVOLIO
                     Bag.UseItem();
                     GameDataManager.SetOperation("SetM13XiangJiao");
                     ScreenTouch(true);
-                    ExtendClass.SetActive(MonkeyWait, false);
-                    ExtendClass.SetActive(MonkeyTearGrass, true);
-                    ExtendClass.SetActive(TearLeaves, true);
+                    MonkeyWait.SetActive(false);
+                    MonkeyTearGrass.SetActive(true);
+                    TearLeaves.SetActive(true);
                     DelayStart(1f, () =>
                     {
-                        ExtendClass.SetActive(MonkeyTearGrass, false);
-                        ExtendClass.SetActive(TearLeaves, false);
+                        MonkeyTearGrass.SetActive(false);
+                        TearLeaves.SetActive(false);
                         for (int i = 0; i < TearGrass.Length; i++)
                         {
-                            ExtendClass.SetActive(TearGrass[i], true);
+                            TearGrass[i].SetActive(true);
                         }
-                        ExtendClass.SetActive(MonkeyMove, true);
+                        MonkeyMove.SetActive(true);
                         m_Monkey.Play();
                         DelayStart(1.7f, () =>
                         {
                             ScreenTouch(false);
-                            ExtendClass.SetActive(MonkeyMove, false);
-                            ExtendClass.SetActive(MonkeyEat, true);
+                            MonkeyMove.SetActive(false);
+                            MonkeyEat.SetActive(true);
                             DelayStart(0.5f, () =>
                             {
-                                ExtendClass.SetActive(MonkeyEat, false);
-                                ExtendClass.SetActive(MonkeySit, true);
+                                MonkeyEat.SetActive(false);
+                                MonkeySit.SetActive(true);
                             });
                         });
                     });
@@ -125,8 +125,8 @@ namespace BRAVOLIO
                 if (Bag.IsSelect("M13XiangJiao"))
                 {
                     Bag.UseItem();
-                    ExtendClass.SetActive(MonkeySit, false);
-                    ExtendClass.SetActive(MonkeyClickRideo, true);
+                    MonkeySit.SetActive(false);
+                    MonkeyClickRideo.SetActive(true);
                     if (GameDataManager.GetOperation("SetM16CaoDi"))
                     {
                         Succ();
@@ -146,8 +146,8 @@ namespace BRAVOLIO
             if (stoneClicks > 0)
             {
                 ScreenTouch(true);
-                ExtendClass.SetActive(Stone[0], false);
-                ExtendClass.SetActive(Stone[1], true);
+                Stone[0].SetActive(false);
+                Stone[1].SetActive(true);
                 Stone[1].rectTransform.DOLocalRotate(new Vector3(0, 0, 180), 0.8f, RotateMode.LocalAxisAdd).SetEase(Ease.Linear);
                 Stone[1].rectTransform.DOAnchorPos(new Vector2(12, -96f), 0.8f).SetEase(Ease.Linear).OnComplete(() =>
                 {
@@ -177,21 +177,21 @@ namespace BRAVOLIO
 
         private IEnumerator GlassAnim()
         {
-            ExtendClass.SetActive(GlassBroken[0], true);
+            GlassBroken[0].SetActive(true);
             yield return new WaitForSeconds(.5f);
             SoundManager.Instance.PlayEffect(SoundName.effect_GlassBroken);
-            ExtendClass.SetActive(GlassBroken[0], false);
-            ExtendClass.SetActive(GlassBroken[1], false);
-            ExtendClass.SetActive(GlassBroken[2], true);
-            ExtendClass.SetActive(GlassBroken[3], true);
+            GlassBroken[0].SetActive(false);
+            GlassBroken[1].SetActive(false);
+            GlassBroken[2].SetActive(true);
+            GlassBroken[3].SetActive(true);
             GlassBroken[2].rectTransform.DOAnchorPos(new Vector2(GlassBroken[2].rectTransform.anchoredPosition.x, -900f), 1f);
             for (int i = 0; i < PeopleBanisters.Length; i++)
             {
-                ExtendClass.SetActive(PeopleBanisters[i], false);
+                PeopleBanisters[i].SetActive(false);
             }
             for (int i = 0; i < PeoPlePause.Length; i++)
             {
-                ExtendClass.SetActive(PeoPlePause[i], true);
+                PeoPlePause[i].SetActive(true);
             }
             Stone[1].rectTransform.DOAnchorPos(new Vector2(12, -900f), 1f).SetEase(Ease.Linear);
             for (int i = 0; i < Other.Length; i++)
@@ -201,16 +201,16 @@ namespace BRAVOLIO
             yield return new WaitForSeconds(1.5f);
             for (int i = 0; i < PeoPlePause.Length; i++)
             {
-                ExtendClass.SetActive(PeoPlePause[i], false);
+                PeoPlePause[i].SetActive(false);
             }
             for (int i = 0; i < PeoPleGhost.Length; i++)
             {
-                ExtendClass.SetActive(PeoPleGhost[i], true);
+                PeoPleGhost[i].SetActive(true);
             }
             SoundManager.Instance.PlayEffect(SoundName.effect_惨叫);
             for (int i = 0; i < PeoPleDrop.Length; i++)
             {
-                ExtendClass.SetActive(PeoPleDrop[i], true);
+                PeoPleDrop[i].SetActive(true);
                 PeoPleDrop[i].rectTransform.DOAnchorPos(new Vector2(PeoPleDrop[i].rectTransform.anchoredPosition.x, -900f), 1f);
             }
             yield return new WaitForSeconds(1f);
@@ -231,7 +231,7 @@ namespace BRAVOLIO
                 }
                 for (int i = 0; i < PeopleBanisters.Length; i++)
                 {
-                    ExtendClass.SetActive(PeopleBanisters[i], false);
+                    PeopleBanisters[i].SetActive(false);
                 }
                 for (int i = 0; i < PeopleTremble.Length; i++)
                 {
@@ -247,7 +247,7 @@ namespace BRAVOLIO
                     {
                         PeopleTremble[i].SetActive(false);
                     }
-                    ExtendClass.SetActive(PeopleSorrow, true);
+                    PeopleSorrow.SetActive(true);
                 });
                 DelayStart(3f, () =>
                 {
@@ -278,11 +278,11 @@ namespace BRAVOLIO
             {
                 for (int i = 0; i < PeopleBanisters.Length; i++)
                 {
-                    ExtendClass.SetActive(PeopleBanisters[i], false);
+                    PeopleBanisters[i].SetActive(false);
                 }
                 for (int i = 0; i < PeoPleDance.Length; i++)
                 {
-                    ExtendClass.SetActive(PeoPleDance[i], true);
+                    PeoPleDance[i].SetActive(true);
                 }
             });
             DelayStart(4f, () =>

@@ -97,8 +97,8 @@ namespace BRAVOLIO
                         waitTime = 3f;  //点击太快，还没结束就又开始 所以在这里还会处理，不然在开始判断前要得到的情况
                         MotorBoy.localScale = new Vector3(-1, 1, 1);
                         MotorBoy.DOAnchorPos(new Vector2(-570, MotorBoy.anchoredPosition.y), waitTime - 1).SetEase(Ease.Linear);//Linear匀速
-                        ExtendClass.SetActive(Boy[0], false);
-                        ExtendClass.SetActive(Boy[1], true);
+                        Boy[0].SetActive(false);
+                        Boy[1].SetActive(true);
                         waitTime = 0f;
                         DelayStart(3, () =>
                         {
@@ -107,8 +107,8 @@ namespace BRAVOLIO
                             Panel.DOShakeAnchorPos(2, 5, 4, 4).OnComplete(() =>
                             {
                                 ScreenTouch(false);
-                                ExtendClass.SetActive(BigMom[0], true);
-                                ExtendClass.SetActive(BigMom[3], false);
+                                BigMom[0].SetActive(true);
+                                BigMom[3].SetActive(false);
                                 GameDataManager.SetOperation("BoyAway");
                             });
                         });
@@ -147,20 +147,20 @@ namespace BRAVOLIO
             if (Bag.IsSelect("M27LuoSiDao"))//骡子掉了
             {
                 Bag.UseItem();
-                ExtendClass.SetActive(Motor[0], false);
-                ExtendClass.SetActive(Motor[1], true);
+                Motor[0].SetActive(false);
+                Motor[1].SetActive(true);
                 return;
             }
 
 
             if (Motor[0].isActiveAndEnabled)//破骡子
             {
-                ExtendClass.SetActive(Motor[0], false);
+                Motor[0].SetActive(false);
                 Bag.GetItem("M27JiuMoTuo");
             }
             else if (Motor[1].isActiveAndEnabled)//摩托
             {
-                ExtendClass.SetActive(Motor[1], false);
+                Motor[1].SetActive(false);
                 Bag.GetItem("M27MoTuo");
             }
         }
@@ -192,8 +192,8 @@ namespace BRAVOLIO
             if (Bag.IsSelect("M27YuanGuangDeng"))//远光灯
             {
                 Bag.UseItem();
-                ExtendClass.SetActive(BigMom[0], false);
-                ExtendClass.SetActive(BigMom[3], true);
+                BigMom[0].SetActive(false);
+                BigMom[3].SetActive(true);
                 Failindex = 1;
                 ScreenTouch(true);
                 return;
@@ -222,8 +222,8 @@ namespace BRAVOLIO
             ScreenTouch(true);
             if (operationName == "BadMotor")    //破骡子换摩托，大妈不用
             {
-                ExtendClass.SetActive(BigMom[0], false);
-                ExtendClass.SetActive(BigMom[1], true);
+                BigMom[0].SetActive(false);
+                BigMom[1].SetActive(true);
                 BigMom[1].rectTransform.DOAnchorPos(new Vector2(0, -65), 2).SetEase(Ease.Linear).OnComplete(() =>
                 {
                     MotorBoyWheel[2].DOPause();
@@ -242,8 +242,8 @@ namespace BRAVOLIO
             }
             else if (operationName == "MotorcycleRacing")
             {
-                ExtendClass.SetActive(BigMom[0], false);
-                ExtendClass.SetActive(BigMom[2], true);
+                BigMom[0].SetActive(false);
+                BigMom[2].SetActive(true);
                 SoundManager.Instance.PlayEffect(SoundName.effect_BigmomHelpless);
                 BigMom[2].rectTransform.DOAnchorPos(new Vector2(570, BigMom[2].rectTransform.anchoredPosition.y), 1.5f).SetEase(Ease.Linear).OnComplete(() =>   //掉下来 大妈变摩托车上大妈
                 {
@@ -287,7 +287,7 @@ namespace BRAVOLIO
             missComplete.Complete();
             DelayStart(1.5f, () =>
             {
-                ExtendClass.SetActive(BigMom[0], false);
+                BigMom[0].SetActive(false);
             });
             DelayStart(6f, () =>
             {

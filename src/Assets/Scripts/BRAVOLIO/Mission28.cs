@@ -226,7 +226,7 @@ namespace BRAVOLIO
                 ScreenTouch(true);
                 for (int i = 0; i < m_Directions.Length; i++)
                 {
-                    ExtendClass.SetActive(m_Directions[i], false);
+                    m_Directions[i].SetActive(false);
                 }
                 SetDirection();
                 for (int i = 0; i < m_Directions.Length; i++)
@@ -242,7 +242,7 @@ namespace BRAVOLIO
                     ScreenTouch(false);
                     for (int i = 0; i < m_DirectionsActive.Length; i++)//显示方向
                     {
-                        ExtendClass.SetActive(m_DirectionsActive[i], true);
+                        m_DirectionsActive[i].SetActive(true);
                     }
                     for (int i = 0; i < m_Directions.Length; i++)
                     {
@@ -344,8 +344,8 @@ namespace BRAVOLIO
                 {
                     m_Directions[i].raycastTarget = false;
                 }
-                ExtendClass.SetActive(BigMom, false);
-                ExtendClass.SetActive(ControlFail, true);
+                BigMom.SetActive(false);
+                ControlFail.SetActive(true);
                 SoundManager.Instance.PlayEffect(SoundName.effect_BigmomPain);
                 CoroutineManager.Instance.DelayStart(3f, () =>
                 {
@@ -363,8 +363,8 @@ namespace BRAVOLIO
             {
                 m_Directions[i].raycastTarget = false;
             }
-            ExtendClass.SetActive(Boy, false);
-            ExtendClass.SetActive(PersonFail, true);
+            Boy.SetActive(false);
+            PersonFail.SetActive(true);
             SoundManager.Instance.PlayEffect(SoundName.effect_男生跪地);
             DelayStart(0.5f, () =>
             {
@@ -374,7 +374,7 @@ namespace BRAVOLIO
 
             DelayStart(2, () =>
             {
-                ExtendClass.SetActive(BigMom, false);
+                BigMom.SetActive(false);
             });
             DelayStart(6, () =>
             {

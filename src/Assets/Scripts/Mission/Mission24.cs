@@ -54,17 +54,17 @@ namespace BRAVOLIO
 
             if (openValves > 2)
             {
-                ExtendClass.SetActive(m_GroundWater[1], true);
-                ExtendClass.SetActive(m_GroundWater[0], true);
+                m_GroundWater[1].SetActive(true);
+                m_GroundWater[0].SetActive(true);
             }
             else if (openValves >= 1)
             {
-                ExtendClass.SetActive(m_GroundWater[1], false);
-                ExtendClass.SetActive(m_GroundWater[0], true);
+                m_GroundWater[1].SetActive(false);
+                m_GroundWater[0].SetActive(true);
             }
             else if (openValves <= 0)
             {
-                ExtendClass.SetActive(m_GroundWater[0], false);
+                m_GroundWater[0].SetActive(false);
                 GameDataManager.SetOperation("GroundClose");
             }
         }
@@ -84,30 +84,30 @@ namespace BRAVOLIO
         IEnumerator Anim()
         {
             ScreenTouch(true);
-            ExtendClass.SetActive(WaterSpray[0], false);
-            ExtendClass.SetActive(BigMomWater, true);
+            WaterSpray[0].SetActive(false);
+            BigMomWater.SetActive(true);
 
             yield return new WaitForSeconds(1f);
-            ExtendClass.SetActive(Boy[2], true);
+            Boy[2].SetActive(true);
             Boy[0].Hide();
             Boy[1].Show();
 
             yield return new WaitForSeconds(1f);
-            ExtendClass.SetActive(Woman[0], false);
-            ExtendClass.SetActive(Woman[1], true);
+            Woman[0].SetActive(false);
+            Woman[1].SetActive(true);
 
             yield return new WaitForSeconds(1f);
-            ExtendClass.SetActive(Boy[1], false);
-            ExtendClass.SetActive(Boy[3], false);
-            ExtendClass.SetActive(Boy[4], false);
-            ExtendClass.SetActive(Woman[1], false);
-            ExtendClass.SetActive(Woman[2], true);
+            Boy[1].SetActive(false);
+            Boy[3].SetActive(false);
+            Boy[4].SetActive(false);
+            Woman[1].SetActive(false);
+            Woman[2].SetActive(true);
             SoundManager.Instance.PlayEffect(SoundName.effect_ChildCry);
             Woman[2].rectTransform.DOAnchorPos(new Vector2(-500, 47), 1).SetEase(Ease.Linear);
 
             yield return new WaitForSeconds(1f);
             ScreenTouch(false);
-            ExtendClass.SetActive(BigMomWater, false);
+            BigMomWater.SetActive(false);
             GameDataManager.SetOperation("BoyAway");
         }
 
@@ -119,7 +119,7 @@ namespace BRAVOLIO
                 PeopleRun.SetActive(false);
                 SoundManager.Instance.PlayEffect(SoundName.effect_BigmomPain);
                 for (int i = 0; i < CrowdScattered.Length; i++)
-                    ExtendClass.SetActive(CrowdScattered[i], true);
+                    CrowdScattered[i].SetActive(true);
                 if (pink)
                     CrowdScattered[0].rectTransform.DOAnchorPos(new Vector2(-550, CrowdScattered[0].rectTransform.anchoredPosition.y), 1.5f).SetEase(Ease.Linear);
                 CrowdScattered[1].rectTransform.DOAnchorPos(new Vector2(550, CrowdScattered[1].rectTransform.anchoredPosition.y), 1.5f).SetEase(Ease.Linear);
@@ -142,8 +142,8 @@ namespace BRAVOLIO
                 FailAnim();
                 CoroutineManager.Instance.DelayStart(1f, () =>
                 {
-                    ExtendClass.SetActive(WaterSpray[0], false);
-                    ExtendClass.SetActive(WaterSpray[1], true);
+                    WaterSpray[0].SetActive(false);
+                    WaterSpray[1].SetActive(true);
                 });
                 CoroutineManager.Instance.DelayStart(3, () => Window_Result.Fail(15));
                 AddStartCollect(14, 2);

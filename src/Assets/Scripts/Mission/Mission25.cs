@@ -78,7 +78,7 @@ namespace BRAVOLIO
             if (Bag.IsSelect("M25HengFu"))
             {
                 Bag.UseItem();
-                ExtendClass.SetActive(PutRedBanner[0], true);
+                PutRedBanner[0].SetActive(true);
                 if (GameDataManager.GetOperation("ChildenAway"))
                     GameDataManager.SetOperation("PutRedBanner");
                 else
@@ -103,7 +103,7 @@ namespace BRAVOLIO
                     BigMomSkid.DOLocalRotate(new Vector3(0, 0, -90f), 0.15f).SetEase(Ease.Linear).OnComplete(() =>
                     {
                         SoundManager.Instance.PlayEffect(SoundName.effect_BigmomPain);
-                        ExtendClass.SetActive(BigMomFaint, true);
+                        BigMomFaint.SetActive(true);
                         BigMomSkid.gameObject.SetActive(false);
                     });
                 });

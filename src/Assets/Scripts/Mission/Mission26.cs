@@ -59,15 +59,15 @@ namespace BRAVOLIO
             Rocker.DOLocalRotate(new Vector3(0, 0, -67), 0.5f).SetEase(Ease.Linear);
 
             yield return new WaitForSeconds(0.5f);
-            ExtendClass.SetActive(David, false);
-            ExtendClass.SetActive(Cxk[0], false);
-            ExtendClass.SetActive(Cxk[2], true);
-            ExtendClass.SetActive(Cxk[3], true);
+            David.SetActive(false);
+            Cxk[0].SetActive(false);
+            Cxk[2].SetActive(true);
+            Cxk[3].SetActive(true);
 
             yield return new WaitForSeconds(0.5f);
             SoundManager.Instance.PlayEffect(SoundName.effect_ManSurprised);
             Cxk[2].rectTransform.DOAnchorPos(new Vector2(-28, -400), 0.4f).SetEase(Ease.Linear);
-            ExtendClass.SetActive(Cxk[3], false);
+            Cxk[3].SetActive(false);
             yield return new WaitForSeconds(0.5f);
 
 
@@ -78,9 +78,9 @@ namespace BRAVOLIO
 
             yield return new WaitForSeconds(0.5f);
             SoundManager.Instance.PlayEffect(SoundName.effect_男人生气);
-            ExtendClass.SetActive(BigMomRob, false);
-            ExtendClass.SetActive(PoliceApproach, false);
-            ExtendClass.SetActive(PoliceArrest, true);
+            BigMomRob.SetActive(false);
+            PoliceApproach.SetActive(false);
+            PoliceArrest.SetActive(true);
 
         }
         public override void DoFail(string operationName)
@@ -100,18 +100,18 @@ namespace BRAVOLIO
                 {
                     PeopleRun.SetActive(false);
                     for (int i = 0; i < PeopleDance.Length; i++)
-                        ExtendClass.SetActive(PeopleDance[i], true);
-                    ExtendClass.SetActive(Cxk[0], false);
-                    ExtendClass.SetActive(Cxk[1], true);
+                        PeopleDance[i].SetActive(true);
+                    Cxk[0].SetActive(false);
+                    Cxk[1].SetActive(true);
                     SoundManager.Instance.PlayEffect(SoundName.effect_cxk);
                     SoundManager.Instance.SetBGM(0.5f);
 
 
                     DelayStart(0.8f, () =>
                     {
-                        ExtendClass.SetActive(CameraMan[0], false);
-                        ExtendClass.SetActive(CameraMan[1], true);
-                        ExtendClass.SetActive(CameraMan[2], false);
+                        CameraMan[0].SetActive(false);
+                        CameraMan[1].SetActive(true);
+                        CameraMan[2].SetActive(false);
                     });
 
                 });
@@ -131,9 +131,9 @@ namespace BRAVOLIO
             {
                 PeopleRun.SetActive(false);
                 for (int i = 0; i < PeopleDanceYoung.Length; i++)
-                    ExtendClass.SetActive(PeopleDanceYoung[i], true);
-                ExtendClass.SetActive(Cxk[0], false);
-                ExtendClass.SetActive(Cxk[1], true);
+                    PeopleDanceYoung[i].SetActive(true);
+                Cxk[0].SetActive(false);
+                Cxk[1].SetActive(true);
                 SoundManager.Instance.SetBGM(0.5f);
             });
             DelayStart(6, () => Window_Result.Succ());
