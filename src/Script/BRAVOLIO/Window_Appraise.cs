@@ -41,7 +41,7 @@ namespace BRAVOLIO
 
         private void OpenCWOk()
         {
-            m_CWOKText.text = LanguageManager.Instance.GetText("189"); ;
+            m_CWOKText.text = LanguageManager.Instance.GetText("189");
             m_CWOkGo.SetActive(true);
             m_CWYNGo.SetActive(false);
             m_YesCallback = m_CancelCallback = null;
@@ -58,7 +58,7 @@ namespace BRAVOLIO
 
         public void ShowAppraise()
         {
-            m_CWContent.text = LanguageManager.Instance.GetText("1970"); ;
+            m_CWContent.text = LanguageManager.Instance.GetText("1970");
             OpenCWYesNo();
             m_YesCallback = () =>
             {
