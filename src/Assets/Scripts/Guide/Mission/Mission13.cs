@@ -86,10 +86,7 @@ namespace BRAVOLIO
                 BananaPeel.SetActive(true);
                 ScreenTouch(true);
                 Failindex = 1;
-                if (waitTime == 0)//打赏后飞车已停，直接结算
-                {
-                    RideMotorcycle();
-                }
+                RideIfStopped();
             }
         }
         public void Btn_Bags()
@@ -172,20 +169,14 @@ namespace BRAVOLIO
                 BananaPeel.SetActive(true);
                 ScreenTouch(true);
                 Failindex = 1;
-                if (waitTime == 0)//打赏后飞车已停，直接结算
-                {
-                    RideMotorcycle();
-                }
+                RideIfStopped();
             }
             else if (Bag.IsSelect("M13ShouJi"))//手机
             {
                 Bag.UseItem(true);
                 ScreenTouch(true);
                 Failindex = 2;
-                if (waitTime == 0)//打赏后飞车已停，直接结算
-                {
-                    RideMotorcycle();
-                }
+                RideIfStopped();
             }
             else if (Bag.IsSelect("M13JiangPai"))//奖牌
             {
@@ -196,6 +187,15 @@ namespace BRAVOLIO
             }
         }
         #endregion
+
+        /// <summary>打赏后飞车已停，直接结算</summary>
+        private void RideIfStopped()
+        {
+            if (waitTime == 0)
+            {
+                RideMotorcycle();
+            }
+        }
 
         /// <summary>骑摩托飞车</summary>
         void RideMotorcycle()
